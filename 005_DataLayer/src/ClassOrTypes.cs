@@ -218,13 +218,17 @@ namespace DataLayer {
 
     /// <summary>
     /// Intended to duplicate a class or type that may be from another model
-    /// into this model.
-    /// <para>Not currently implemented -- returns null.</para>
+    /// into this model, with a unique name and the other's description.
     /// </summary>
     /// <param name="p">The class or type to duplicate into this model</param>
-    /// <returns>Always null.</returns>
+    /// <returns>The class or type in this model.</returns>
     public ClassOrType MergeClassOrType(ClassOrType p) {
-      return null;
+      if (p.Model == model) {
+        return p;
+      }
+      ClassOrType result = UniqueNamedClassOrType(p.Name, p.IsClass);
+      result.Description = p.Description;
+      return result;
     }
   }
 }

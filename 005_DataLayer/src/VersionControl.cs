@@ -27,6 +27,7 @@ namespace DataLayer {
       // The index is written to disk first, then the store is checked the same way an opened store
       // is.
       using (VersionStore vs = new VersionStore()) {
+        this.versionStore = vs;
         vs.Path = path;
         vs.AcceptChanges();
         DataIO.WriteModel<VersionStore>(vs, vs.IndexPath());
