@@ -111,8 +111,8 @@ namespace UCEditor.Tests
             UCModel m = SampleModel.Build();
             new Packages(m).Find("Sales").Delete();
             Assert.Empty(new UseCases(m).All());
-            Assert.Equal(0, m.DTSteps.Select("").Length);
-            Assert.Equal(0, m.DTLinkActorUseCase.Select("").Length);
+            Assert.Empty(m.DTSteps.Select(""));
+            Assert.Empty(m.DTLinkActorUseCase.Select(""));
             new ClassOrTypes(m).Find("Order").Delete();
             Assert.Empty(new ClassAttributes(m).All());
             Assert.Empty(new Associations(m).All());

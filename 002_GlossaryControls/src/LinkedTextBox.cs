@@ -50,7 +50,9 @@ namespace GlossaryControls {
         FontStyle fs = new FontStyle();
         fs = LinkBold ? FontStyle.Bold : FontStyle.Regular;
         fs |= LinkUnderline ? FontStyle.Underline : FontStyle.Regular;
-        using (Font mf = new System.Drawing.Font(this.Font, fs)) {
+        // The font is not disposed: the box keeps using the font it is handed.
+        Font mf = new System.Drawing.Font(this.Font, fs);
+        {
           int sel = this.SelectionStart;
           int len = this.SelectionLength;
           // Formatting is reset over the whole text first, so terms that no longer match lose

@@ -53,10 +53,10 @@ namespace Diagrams.ActivityDiagramming
 		/// </summary>
 		public ActivityDiagram()
 		{
+			// Initialize the field values before the designer code, which may raise Resize.
+			drawList = new List<IDrawable>();
 			// Call the component designer generated code.
 			InitializeComponent();
-			// Initialize the field values.
-			drawList = new List<IDrawable>();
 			}		// End of Activity Diagram constructor.
 
 		#endregion Initialization

@@ -216,11 +216,11 @@ namespace Diagrams.Class_Diagramming
             tb.ArrowAbove = ! ((dy >= 0) == StPost);
             if (dy >= 0 && dx >= 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.South : ArrowDirection.East;
+                tb.ArrowDirection = StPost ? ArrowDirection.Down : ArrowDirection.Right;
             }
             else if (dy >= 0 && dx < 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.South : ArrowDirection.West;
+                tb.ArrowDirection = StPost ? ArrowDirection.Down : ArrowDirection.Left;
                 // A horizontal segment pointing west would otherwise get ArrowAbove true from the
                 // rule above. This forces it below, matching the eastward case.
                 if (dy == 0)
@@ -228,11 +228,11 @@ namespace Diagrams.Class_Diagramming
             }
             else if (dy < 0 && dx < 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.North : ArrowDirection.West;
+                tb.ArrowDirection = StPost ? ArrowDirection.Up : ArrowDirection.Left;
             }
             else
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.North : ArrowDirection.East;
+                tb.ArrowDirection = StPost ? ArrowDirection.Up : ArrowDirection.Right;
             }
             RectangleF bb = tb.BoundingBox(g);
             tb.Location = ComputeTextBoxLocation(rear, front, new SizeF(bb.Width, bb.Height), textBorder, tb.ArrowAbove);

@@ -76,9 +76,9 @@ namespace Diagrams.Class_Diagramming
         /// <summary>Constructor - deduced.</summary>
         public ClassDiagram()
         {
-            this.InitializeComponent();
-
             this.drawList = new List<IDrawable>();
+
+            this.InitializeComponent();
         }
 
         #endregion // Constructors
@@ -319,7 +319,7 @@ namespace Diagrams.Class_Diagramming
             // The image always goes to the same temp-folder name, and any earlier file there is
             // deleted first.
             string baseName = SafeFileNames.SafeEncode("C#DataModel");
-            string filename = Path.GetTempPath() + baseName + ".png";
+            string filename = System.IO.Path.GetTempPath() + baseName + ".png";
             if (File.Exists(filename))
             {
                 File.Delete(filename);

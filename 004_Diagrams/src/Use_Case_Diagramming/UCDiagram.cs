@@ -389,7 +389,7 @@ namespace Diagrams.Use_Case_Diagramming
         public string DrawToImageFile(out Size imgSize)
         {
             string safeName = SafeFileNames.SafeEncode("U#" + currPackage.Name);
-            string fileName = Path.GetTempPath() + safeName + ".png";
+            string fileName = System.IO.Path.GetTempPath() + safeName + ".png";
             // Any earlier export for this package is removed first, so an empty diagram leaves no
             // stale file behind.
             if (File.Exists(fileName))

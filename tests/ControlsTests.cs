@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using DataLayer;
+using Diagrams.ActivityDiagramming;
+using Diagrams.Class_Diagramming;
+using Diagrams.Use_Case_Diagramming;
+using GlossaryControls;
+using Xunit;
+
+namespace UCEditor.Tests
+{
+    public class ControlsTests
+    {
+        private static void AssertImage(string file, Size size)
+        {
+            Assert.True(size.Width > 0 && size.Height > 0);
+            using (Image img = Image.FromFile(file))
+                Assert.Equal(size, img.Size);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void EachDiagramDrawsTheModelToAnImageFile()
+        {
+            UCModel m = SampleModel.Build();
+            Size size;
+            using (UCDiagram uc = new UCDiagram { Package = new Packages(m).Find("Sales") })
+                AssertImage(uc.DrawToImageFile(out size), size);
+            using (ActivityDiagram ad = new ActivityDiagram { UseCase = new UseCases(m).Find("Sell item") })
+            {
+                ad.PopulateDrawingList(true);
+                AssertImage(ad.DrawToImageFile(out size), size);
+            }
+            using (ClassDiagram cd = new ClassDiagram { ClassList = new ClassOrTypes(m).AllClasses() })
+            {
+                cd.PopulateDrawingList(true);
+                AssertImage(cd.DrawToImageFile(out size), size);
+            }
+        }
+
+        [Fact]
+        public void UseCaseDiagramKeepsAMovedPosition()
+        {
+            UCModel m = SampleModel.Build();
+            Package pkg = new Packages(m).Find("Sales");
+            DrawingPoints points = new DrawingPoints(m);
+            using (UCDiagram uc = new UCDiagram { Package = pkg })
+            {
+                uc.SaveDiagram();
+                points.SelectGraphicalItem("P\\Sales", "Sell item").Location = new PointF(400, 300);
+                uc.Package = pkg;
+                uc.SaveDiagram();
+            }
+            Assert.Equal(new PointF(400, 300), points.SelectGraphicalItem("P\\Sales", "Sell item").Location);
+        }
+
+        private class Box : LinkedTextBox
+        {
+            public void RightClick(int charIndex)
+            {
+                Point p = GetPositionFromCharIndex(charIndex);
+                OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, p.X + 1, p.Y + 1, 0));
+            }
+        }
+
+        [Fact]
+        public void LinkedTextBoxMarksTermsAndItsMenuRaisesLinkClicked()
+        {
+            using (Form f = new Form())
+            using (Box box = new Box())
+            {
+                f.Controls.Add(box);
+                f.Show();
+                box.GlossaryKeys = new[] { "clerk" };
+                box.Text = "The Clerk sells";
+                box.Select(4, 5);
+                Assert.Equal(Color.Blue.ToArgb(), box.SelectionColor.ToArgb());
+                box.Select(0, 3);
+                Assert.NotEqual(Color.Blue.ToArgb(), box.SelectionColor.ToArgb());
+                box.Select(0, 0);
+                string clicked = null;
+                box.LinkClicked += (s, e) => clicked = e.LinkText;
+                box.RightClick(5);
+                box.ContextMenuStrip.Show(box, Point.Empty);
+                box.ContextMenuStrip.Items[0].PerformClick();
+                Assert.Equal("Clerk", clicked);
+                // A word that is no term is offered for adding.
+                box.RightClick(11);
+                box.ContextMenuStrip.Show(box, Point.Empty);
+                Assert.Equal("Add 'sells' to glossary", box.ContextMenuStrip.Items[0].Text);
+                box.ContextMenuStrip.Close();
+            }
+        }
+
+        [Fact]
+        public void ModelGlossaryMarksEntriesAtWordStarts()
+        {
+            ModelGlossary g = new ModelGlossary { GlossaryKeys = new[] { "order", "item" } };
+            Assert.Equal(new[] { 4, 5, 15, 4 }, g.MarkEntries("One Order, one item; reorder"));
+            Assert.Empty(g.MarkEntries(""));
+        }
+    }
+}
