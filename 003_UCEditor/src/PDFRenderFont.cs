@@ -55,14 +55,14 @@ namespace UCEditor
             }
             // Any family name other than "TIMES" or "COURIER" falls back to Helvetica; the match
             // is exact and case-sensitive.
-            iTextSharp.text.Font.FontFamily fontFamily = iTextSharp.text.Font.FontFamily.HELVETICA;
+            int fontFamily = iTextSharp.text.Font.HELVETICA;
             if (Family == "TIMES")
             {
-                fontFamily = iTextSharp.text.Font.FontFamily.TIMES_ROMAN;
+                fontFamily = iTextSharp.text.Font.TIMES_ROMAN;
             }
             else if (Family == "COURIER")
             {
-                fontFamily = iTextSharp.text.Font.FontFamily.COURIER;
+                fontFamily = iTextSharp.text.Font.COURIER;
             }
             font = new iTextSharp.text.Font(fontFamily, (float)Size, style);
             // The colour is set on the font itself so text drawn with it uses the style's RGB
