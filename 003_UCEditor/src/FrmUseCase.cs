@@ -360,12 +360,10 @@ namespace UCEditor {
             foreach (Object o in doc) {
                 HTMLImage im = o as HTMLImage;
                 if (im != null) {
-                    string folderName = System.IO.Path.GetFullPath(this.file);
-                    // Cuts the full path at its last backslash to get the output folder, so images
-                    // land beside the page and the relative "./name" src written by HTMLImage
-                    // resolves.
-                    folderName = folderName.Substring(0, folderName.LastIndexOf('\\'));
-                    string picName = folderName + '\\' + System.IO.Path.GetFileName(im.ImagePath);
+                    // The output folder is the page's own, so images land beside the page and the
+                    // relative "./name" src written by HTMLImage resolves.
+                    string folderName = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(this.file));
+                    string picName = System.IO.Path.Combine(folderName, System.IO.Path.GetFileName(im.ImagePath));
                     // Any older file with the same name in the output folder is deleted first,
                     // since File.Move fails when the target exists.
                     if (System.IO.File.Exists(picName))
@@ -556,7 +554,7 @@ namespace UCEditor {
 
         public override string ToString() {
             if (!String.IsNullOrEmpty(this.ImagePath)) {
-                return "<div><img width=\"" + perCent + "%\" src=\"./" + ImagePath.Substring(ImagePath.LastIndexOf('\\') + 1) + "\" /></div>\r\n";
+                return "<div><img width=\"" + perCent + "%\" src=\"./" + System.IO.Path.GetFileName(ImagePath) + "\" /></div>\r\n";
             }
             else {
                 return String.Empty;

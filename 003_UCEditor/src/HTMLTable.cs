@@ -47,9 +47,7 @@ namespace UCEditor
             foreach (HTMLParagraph p in Cells)
             {
                 sb.Append("<div class=\"");
-                // The style is looked up by the running column position rather than by the loop's
-                // own paragraph, so these two differ once any cell spans more than one column.
-                HTMLStyle s = Cells[count].Spans[0].Style;
+                HTMLStyle s = p.Spans[0].Style;
                 if (s != null && s.Name[0] == '.')
                 {
                     sb.Append(s.Name.Substring(1) + "\"");
@@ -99,7 +97,7 @@ namespace UCEditor
                     sb.Append("<div style=\"display: table-row;\">");
                 }
                 sb.Append("<div class=\"");
-                HTMLStyle s = Cells[count].Spans[0].Style;
+                HTMLStyle s = p.Spans[0].Style;
                 if (s != null && s.Name[0] == '.')
                 {
                     sb.Append(s.Name.Substring(1) + "\"");
@@ -166,7 +164,7 @@ namespace UCEditor
                 {
                     sb.Append("\r\n<td colspan=" + p.ColSpan);
                 }
-                HTMLStyle s = Cells[count].Spans[0].Style;
+                HTMLStyle s = p.Spans[0].Style;
                 sb.Append(" class=\"");
                 if (s != null && s.Name[0] == '.')
                 {
