@@ -127,6 +127,18 @@ namespace UCEditor.Tests
         }
 
         [Fact]
+        public void SaveTakesTheEditOfTheFocusedBox()
+        {
+            w.SelectItem(new Actors(M).Find("Clerk"));
+            Control box = Find<Control>(w.CurrentPanel, "txtDescription");
+            w.ActiveControl = box;
+            box.Text = "Runs the till";
+            string file = System.IO.Path.Combine(fx.Dir, "edited.xml");
+            w.SaveModel(file);
+            Assert.Equal("Runs the till", new Actors(DataIO.ReadModel<UCModel>(file)).Find("Clerk").Description);
+        }
+
+        [Fact]
         public void EveryNodeShowsItsPanel()
         {
             w.RefreshTree();

@@ -315,7 +315,7 @@ namespace UCEditor
         /// </summary>
         internal void ExportReport(string fileName, Renderer.PgSize pageSize)
         {
-            SaveDiagram();
+            CommitEdits();
             Dictionary<string, Size> imgSizes = new Dictionary<string, Size>();
             IRenderer r = RendererFactory.CreateRenderer(fileName, pageSize, imgSizes);
             Size size;
@@ -453,7 +453,7 @@ namespace UCEditor
 
         internal IModelVersion CheckIn(string description)
         {
-            SaveDiagram();
+            CommitEdits();
             return versionControl.AddModel(model, description, Environment.UserName);
         }
 
@@ -478,6 +478,7 @@ namespace UCEditor
             int latest = versionControl.LatestVersionNumber;
             if (latest == 0)
                 throw new InvalidOperationException("The store holds no version yet");
+            CommitEdits();
             if (collisionResolver == null)
                 collisionResolver = new FrmCollisionResolver();
             collisionResolver.LatestModel = versionControl.GetModel(latest).Model;

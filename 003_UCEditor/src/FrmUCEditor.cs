@@ -128,7 +128,7 @@ namespace UCEditor
 
         internal void SaveModel(string path)
         {
-            SaveDiagram();
+            CommitEdits();
             DataIO.WriteModel(model, path);
             modelPath = path;
             dirty = false;
@@ -365,80 +365,94 @@ namespace UCEditor
                 ucDiagram.SaveDiagram();
         }
 
+        /// <summary>
+        /// Before the model is written or compared: the focused box gives up its pending edit,
+        /// as it does when it loses focus, and the package diagram its layout.
+        /// </summary>
+        private void CommitEdits()
+        {
+            ActiveControl = tvModel;
+            SaveDiagram();
+        }
+
         private void tvModel_AfterSelect(object sender, TreeViewEventArgs e)
         {
             if (!showingNode && e.Node != null)
                 ShowItem(e.Node.Tag);
         }
 
+        /// <summary>
+        /// The panel is shown before it is given the item, so that its text boxes mark glossary
+        /// terms from the start.
+        /// </summary>
         private void ShowItem(object item)
         {
             SaveDiagram();
             if (item is Package)
             {
-                ucDiagram.Package = (Package)item;
                 ShowPanel(ucDiagram);
+                ucDiagram.Package = (Package)item;
             }
             else if (item is UseCase)
             {
-                frmUseCase.UseCase = (UseCase)item;
                 ShowPanel(frmUseCase);
+                frmUseCase.UseCase = (UseCase)item;
             }
             else if (item is Path)
             {
-                frmPathStep.Path = (Path)item;
                 ShowPanel(frmPathStep);
+                frmPathStep.Path = (Path)item;
             }
             else if (item is Actor)
             {
-                frmActor.Actor = (Actor)item;
                 ShowPanel(frmActor);
+                frmActor.Actor = (Actor)item;
             }
             else if (item is ClassOrType)
             {
-                frmClassOrType.ClassOrType = (ClassOrType)item;
                 ShowPanel(frmClassOrType);
+                frmClassOrType.ClassOrType = (ClassOrType)item;
             }
             else if (item is ClassAttribute)
             {
-                frmClassAttribute.ClassAttribute = (ClassAttribute)item;
                 ShowPanel(frmClassAttribute);
+                frmClassAttribute.ClassAttribute = (ClassAttribute)item;
             }
             else if (item is Association)
             {
+                ShowPanel(frmAssociation);
                 frmAssociation.RefreshClassLists(model);
                 frmAssociation.Association = (Association)item;
-                ShowPanel(frmAssociation);
             }
             else if (item is NFRequirement)
             {
-                frmNFRequirement.NFRequirement = (NFRequirement)item;
                 ShowPanel(frmNFRequirement);
+                frmNFRequirement.NFRequirement = (NFRequirement)item;
             }
             else if (item is GlossaryEntry)
             {
-                frmGlossary.Entry = (GlossaryEntry)item;
                 ShowPanel(frmGlossary);
+                frmGlossary.Entry = (GlossaryEntry)item;
             }
             else if (ActorsNode.Equals(item))
             {
-                frmActors.RefreshActorList(model);
                 ShowPanel(frmActors);
+                frmActors.RefreshActorList(model);
             }
             else if (ClassesNode.Equals(item))
             {
-                frmClassesOrTypes.ClassList = new ClassOrTypes(model).All();
                 ShowPanel(frmClassesOrTypes);
+                frmClassesOrTypes.ClassList = new ClassOrTypes(model).All();
             }
             else if (NFRequirementsNode.Equals(item))
             {
-                frmNFRequirements.RefreshNFRList(model);
                 ShowPanel(frmNFRequirements);
+                frmNFRequirements.RefreshNFRList(model);
             }
             else if (GlossaryNode.Equals(item))
             {
-                frmGlossaryList.RefreshGlossaryList();
                 ShowPanel(frmGlossaryList);
+                frmGlossaryList.RefreshGlossaryList();
             }
             else
             {

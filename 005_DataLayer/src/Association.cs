@@ -337,8 +337,6 @@ namespace DataLayer {
         if (!verbose) return "1";
         return "exactly one";
       }
-      // A maximum of int.MaxValue, the default from Associations.Create, is not treated as many
-      // and prints as "0..2147483647".
       if (!verbose) return min + ".." + max;
       return "from " + min + " to " + max;
     }

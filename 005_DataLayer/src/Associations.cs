@@ -114,7 +114,7 @@ namespace DataLayer {
           model.DTAssociation.AddDTAssociationRow(
             srcClass, dstClass, 
             "", "", "", lbl, "", 
-            0, int.MaxValue, 0, int.MaxValue));
+            0, 0, 0, 0));
       }
       return null;
     }
