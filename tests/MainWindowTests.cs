@@ -302,6 +302,10 @@ namespace UCEditor.Tests
             LinkedTextBoxOf(w.CurrentPanel).Invoke("Till");
             Assert.IsType<FrmGlossary>(w.CurrentPanel);
             Assert.Equal("Till", ((GlossaryEntry)w.SelectedNode.Tag).Term);
+            // The steps page's precondition box is joined too.
+            w.SelectItem(new UseCases(M).Find("Sell item").PrimaryPath);
+            Raise(Find<RichTextBox>(Find<FrmSteps>(w.CurrentPanel, "frmSteps1"), "txtPrecondition"), "OnLinkClicked", new LinkClickedEventArgs("Clerk"));
+            Assert.Equal(new GlossaryEntries(M).Find("Clerk"), w.SelectedNode.Tag);
         }
 
         private static Action<string> LinkedTextBoxOf(Control panel)
@@ -367,6 +371,22 @@ namespace UCEditor.Tests
             w.NewPackage();
             w.RenamePackage(new Packages(M).Find("Package"), "Shop");
             Assert.NotNull(new Packages(M).Find("Package"));
+        }
+
+        [Fact]
+        public void GridSpacingGoesToEveryDiagram()
+        {
+            ToolStripMenuItem view = (ToolStripMenuItem)Find<MenuStrip>(w, "mnuMain").Items[2];
+            Answer<FrmGridSpacing>(dlg =>
+            {
+                dlg.GridSpacing = 32;
+                dlg.DialogResult = DialogResult.OK;
+            });
+            view.DropDownItems[0].PerformClick();
+            Assert.Equal(32, FrmUseCase.Instance(null, null, null).GridSpacing);
+            Assert.Equal(32, FrmClassesOrTypes.Instance(null, null).GridSpacing);
+            w.SelectItem(new Packages(M).Find("Sales"));
+            Assert.Equal(32, ((Diagrams.Use_Case_Diagramming.UCDiagram)w.CurrentPanel).GridSpacing);
         }
 
         [Fact]

@@ -25,8 +25,8 @@ namespace UCEditor
         private System.ComponentModel.IContainer components;
 
 		/// <summary>
-		/// Single shared instance. Changing goes to both inner panels, while link clicks come only
-		/// from the description panel. Handlers are attached only on the first call.
+		/// Single shared instance. Changing and link clicks go to both inner panels. Handlers are
+		/// attached only on the first call.
 		/// </summary>
 		public static FrmPathStep Instance(LinkClickedEventHandler leh, EventHandler changing)
 		{
@@ -36,6 +36,7 @@ namespace UCEditor
 				if (leh != null)
 				{
 					instance.frmPath1.LinkClicked += leh;
+					instance.frmSteps1.LinkClicked += leh;
 				}
 				if (changing != null)
 				{

@@ -200,6 +200,7 @@ namespace UCEditor
             this.txtPrecondition.TabIndex = 16;
             this.txtPrecondition.Text = "";
             this.txtPrecondition.Leave += new System.EventHandler(this.txtPrecondition_Leave);
+            this.txtPrecondition.LinkClicked += new System.Windows.Forms.LinkClickedEventHandler(this.txtPrecondition_LinkClicked);
             // 
             // FrmSteps
             // 

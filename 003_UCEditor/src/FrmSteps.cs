@@ -18,6 +18,15 @@ namespace UCEditor
         static FrmSteps instance;
 
         public event EventHandler Changing;
+        public event LinkClickedEventHandler LinkClicked;
+
+        private void txtPrecondition_LinkClicked(object sender, LinkClickedEventArgs e)
+        {
+            if (LinkClicked != null)
+            {
+                LinkClicked(sender, e);
+            }
+        }
 
         /// <summary>
         /// Every caller shares one panel; each call with a non-null handler adds another

@@ -27,10 +27,8 @@ namespace UCEditor
             StringBuilder sb = new StringBuilder();
             sb.Append(Name + "\r\n{\r\n");
             sb.Append("\tfont-family: " + FontFace + ";\r\n");
-            // Colours are written as hex without zero padding, e.g. 0x0000FF gives "#FF", which is
-            // not a six-digit CSS colour.
-            sb.Append("\tcolor: #" + Colour.ToString("X") + ";\r\n");
-            sb.Append("\tbackground-color: #" + BkColour.ToString("X") + ";\r\n");
+            sb.Append("\tcolor: #" + Colour.ToString("X6") + ";\r\n");
+            sb.Append("\tbackground-color: #" + BkColour.ToString("X6") + ";\r\n");
             sb.Append("\tpadding-top: " + Spacing + "pt;\r\n");
             sb.Append("\tpadding-bottom: " + Spacing + "pt;\r\n");
             // Horizontal padding is half the vertical, with integer division, e.g. Spacing 5 gives

@@ -42,7 +42,7 @@ namespace UCEditor
         private string RenderUsingDivs()
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("<div style=\"border:thin solid #" + BorderColour.ToString("X") + "\">\r\n");
+            sb.Append("<div style=\"border:thin solid #" + BorderColour.ToString("X6") + "\">\r\n");
             int count = 0;
             foreach (HTMLParagraph p in Cells)
             {
@@ -86,7 +86,7 @@ namespace UCEditor
         private string RenderUsingDivsCSS2_1()
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("<div style=\"display:table; border:thin solid #" + BorderColour.ToString("X") + "\">\r\n");
+            sb.Append("<div style=\"display:table; border:thin solid #" + BorderColour.ToString("X6") + "\">\r\n");
             int count = 0;
             foreach (HTMLParagraph p in Cells)
             {
@@ -141,7 +141,7 @@ namespace UCEditor
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("<table width=\"" + WidthPercentage + "%\" ");
-            sb.Append("style=\"border:thin solid #" + BorderColour.ToString("X") + "\">\r\n");
+            sb.Append("style=\"border:thin solid #" + BorderColour.ToString("X6") + "\">\r\n");
 
             int count = 0;
             foreach (HTMLParagraph p in Cells)
