@@ -173,17 +173,15 @@ namespace UCEditor
             mnuDelete.Enabled = DeletableItem() != null;
         }
 
-        private void tvModel_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-                tvModel.SelectedNode = e.Node;
-        }
-
         /// <summary>
         /// The tree's menu offers the Edit menu's item commands that apply to the node.
         /// </summary>
         private void ctxTree_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // The menu is for the node under the mouse, which it selects first.
+            TreeNode node = tvModel.GetNodeAt(tvModel.PointToClient(Cursor.Position));
+            if (node != null)
+                tvModel.SelectedNode = node;
             mnuEdit_DropDownOpening(sender, e);
             ctxTree.Items.Clear();
             foreach (ToolStripItem item in mnuEdit.DropDownItems)

@@ -120,7 +120,6 @@ namespace UCEditor
             this.tvModel.AfterSelect += new TreeViewEventHandler(this.tvModel_AfterSelect);
             this.tvModel.BeforeLabelEdit += new NodeLabelEditEventHandler(this.tvModel_BeforeLabelEdit);
             this.tvModel.AfterLabelEdit += new NodeLabelEditEventHandler(this.tvModel_AfterLabelEdit);
-            this.tvModel.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.tvModel_NodeMouseClick);
             //
             // ctxTree: the item commands of the Edit menu
             //
