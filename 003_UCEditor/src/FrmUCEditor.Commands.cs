@@ -82,10 +82,12 @@ namespace UCEditor
         private ClassOrType SelectedClass()
         {
             ClassOrType ct = Selected<ClassOrType>();
-            if (ct == null && Selected<ClassAttribute>() != null)
-                ct = new ClassOrTypes(model).Find(Selected<ClassAttribute>().Class);
-            if (ct == null && Selected<Association>() != null)
-                ct = new ClassOrTypes(model).Find(Selected<Association>().SourceName);
+            ClassAttribute att = Selected<ClassAttribute>();
+            Association assoc = Selected<Association>();
+            if (ct == null && att != null)
+                ct = new ClassOrTypes(model).Find(att.Class);
+            if (ct == null && assoc != null)
+                ct = new ClassOrTypes(model).Find(assoc.SourceName);
             return ct != null && ct.IsClass ? ct : null;
         }
 
@@ -161,15 +163,9 @@ namespace UCEditor
         private void mnuEdit_DropDownOpening(object sender, EventArgs e)
         {
             mnuUndo.Enabled = DataIO.CanUndo(undoStack);
-            foreach (ToolStripItem item in mnuEdit.DropDownItems)
-            {
-                if (item.Text == "New &use case")
-                    item.Enabled = Selected<Package>() != null;
-                else if (item.Text == "New alternative pa&th")
-                    item.Enabled = Selected<UseCase>() != null;
-                else if (item.Text == "New att&ribute" || item.Text == "New a&ssociation")
-                    item.Enabled = SelectedClass() != null;
-            }
+            mnuNewUseCase.Enabled = Selected<Package>() != null;
+            mnuNewPath.Enabled = Selected<UseCase>() != null;
+            mnuNewAttribute.Enabled = mnuNewAssociation.Enabled = SelectedClass() != null;
             mnuDelete.Enabled = DeletableItem() != null;
         }
 

@@ -46,6 +46,10 @@ namespace UCEditor
             this.mnuHelp = new ToolStripMenuItem("&Help");
             this.mnuUndo = MenuItem("&Undo", this.mnuUndo_Click, Keys.Control | Keys.Z);
             this.mnuDelete = MenuItem("&Delete", this.mnuDelete_Click, Keys.Delete);
+            this.mnuNewUseCase = MenuItem("New &use case", this.mnuNewUseCase_Click);
+            this.mnuNewPath = MenuItem("New alternative pa&th", this.mnuNewPath_Click);
+            this.mnuNewAttribute = MenuItem("New att&ribute", this.mnuNewAttribute_Click);
+            this.mnuNewAssociation = MenuItem("New a&ssociation", this.mnuNewAssociation_Click);
             this.mnuPageA4 = MenuItem("Page size A&4", this.mnuPageSize_Click);
             this.mnuPageLetter = MenuItem("Page size &Letter", this.mnuPageSize_Click);
             this.splitMain = new SplitContainer();
@@ -81,13 +85,13 @@ namespace UCEditor
                 this.mnuUndo,
                 new ToolStripSeparator(),
                 MenuItem("New &package", this.mnuNewPackage_Click),
-                MenuItem("New &use case", this.mnuNewUseCase_Click),
-                MenuItem("New alternative pa&th", this.mnuNewPath_Click),
+                this.mnuNewUseCase,
+                this.mnuNewPath,
                 MenuItem("New ac&tor", this.mnuNewActor_Click),
                 MenuItem("New &class", this.mnuNewClass_Click),
                 MenuItem("New t&ype", this.mnuNewType_Click),
-                MenuItem("New att&ribute", this.mnuNewAttribute_Click),
-                MenuItem("New a&ssociation", this.mnuNewAssociation_Click),
+                this.mnuNewAttribute,
+                this.mnuNewAssociation,
                 MenuItem("New &NF requirement", this.mnuNewNFRequirement_Click),
                 MenuItem("New &glossary entry", this.mnuNewGlossaryEntry_Click),
                 new ToolStripSeparator(),
@@ -163,6 +167,10 @@ namespace UCEditor
         private ToolStripMenuItem mnuHelp;
         private ToolStripMenuItem mnuUndo;
         private ToolStripMenuItem mnuDelete;
+        private ToolStripMenuItem mnuNewUseCase;
+        private ToolStripMenuItem mnuNewPath;
+        private ToolStripMenuItem mnuNewAttribute;
+        private ToolStripMenuItem mnuNewAssociation;
         private ToolStripMenuItem mnuPageA4;
         private ToolStripMenuItem mnuPageLetter;
         private SplitContainer splitMain;

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DataLayer;
-using Diagrams;
-using Diagrams.ActivityDiagramming;
-using Diagrams.Class_Diagramming;
 using Diagrams.Use_Case_Diagramming;
 using UCEditor.Properties;
-using VersionRetriever;
 using Path = DataLayer.Path;
 
 namespace UCEditor
