@@ -25,6 +25,7 @@ namespace UCEditor.Tests
         public void EachDiagramDrawsTheModelToAnImageFile()
         {
             UCModel m = SampleModel.Build();
+            new Associations(m).Create("Item", "replaces", "Item");
             Size size;
             using (UCDiagram uc = new UCDiagram { Package = new Packages(m).Find("Sales") })
                 AssertImage(uc.DrawToImageFile(out size), size);

@@ -80,6 +80,14 @@ namespace UCEditor.Tests
             Assert.Equal("Cashier", uc.InitiatingActor.Name);
             Assert.Equal(2, uc.PrimaryPath.Steps.Count);
             Assert.Equal("Shop", uc.Package.Name);
+            // A class's rename follows to the attributes typed by it and to both ends of a
+            // self-association.
+            new ClassAttributes(m).Create("Lines", "Order", "Item");
+            Association self = new Associations(m).Create("Item", "replaces", "Item");
+            new ClassOrTypes(m).Find("Item").Name = "Product";
+            Assert.Equal("Product", new ClassAttributes(m).Find("Order", "Lines").ClassOrTypeName);
+            Assert.Equal("Product", new ClassOrTypes(m).Find("Order").Associations[0].TargetName);
+            Assert.Equal(new[] { "Product", "Product" }, new[] { self.SourceName, self.TargetName });
         }
 
         [Fact]

@@ -266,6 +266,8 @@ namespace UCEditor.Tests
                 .Invoke(w.CurrentPanel, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
             Assert.IsType<FrmAssociation>(w.CurrentPanel);
             Assert.Equal(assoc, w.SelectedNode.Tag);
+            w.Undo();
+            Assert.NotNull(new ClassOrTypes(M).Find("Order"));
         }
 
         [Fact]
@@ -312,6 +314,24 @@ namespace UCEditor.Tests
         {
             RichTextBox box = Find<RichTextBox>(panel, "txtDescription");
             return term => Raise(box, "OnLinkClicked", new LinkClickedEventArgs(term));
+        }
+
+        [Fact]
+        public void BrowsingIsNoEditButAStepTextEditAsksBeforeNew()
+        {
+            foreach (TreeNode n in Nodes(w).ToList())
+                w.SelectItem(n.Tag ?? n.Text);
+            Assert.False(M.HasChanges());
+            Path primary = new UseCases(M).Find("Sell item").PrimaryPath;
+            w.SelectItem(primary);
+            DataGridViewCell cell = Find<DataGridView>(w.CurrentPanel, "dgSteps").Rows[0].Cells["Description"];
+            Assert.False(cell.ReadOnly);
+            cell.Value = "Clerk weighs the item";
+            bool asked = false;
+            Answer<Form>(f => { asked = true; f.Close(); });
+            ((ToolStripMenuItem)Find<MenuStrip>(w, "mnuMain").Items[0]).DropDownItems[0].PerformClick();
+            Assert.True(asked);
+            Assert.Equal("Clerk weighs the item", primary.Steps[0].Description);
         }
 
         [Fact]

@@ -254,8 +254,8 @@ namespace UCEditor
 
         /// <summary>
         /// Writes the panel's state back into the element and always ends by passing it to
-        /// UCModels.Notify. This includes a name clash. Only a refused class-to-type conversion
-        /// returns early, and it calls Notify itself.
+        /// UCModels.Notify. This includes a name clash. Only a refused class-to-type conversion,
+        /// or a call with no new name or description, returns early, and each calls Notify itself.
         /// </summary>
         private void ApplyChanges()
         {
@@ -270,6 +270,14 @@ namespace UCEditor
                 // are cleared, so the rename loops below do nothing.
                 List<ClassAttribute> attributes = this.classOrType.Attributes;
                 List<Association> associations = this.classOrType.Associations;
+
+                // Without a class/type flip, which raises Changing itself, a new name or
+                // description raises it here, once, before anything is written.
+                bool edited = classOrType.Name != txtClassOrTypeName.Text || classOrType.Description != txtDescription.Text;
+                if (classOrType.IsClass == this.rbClass.Checked && this.changing != null && edited)
+                {
+                    this.changing(this, EventArgs.Empty);
+                }
 
                 if (classOrType.IsClass != this.rbClass.Checked)
                 {
@@ -328,6 +336,12 @@ namespace UCEditor
                     }
 
                     classOrType.IsClass = this.rbClass.Checked;
+                }
+
+                if (!edited)
+                {
+                    UCModels.Notify(classOrType);
+                    return;
                 }
 
                 // The old name is captured before the setter runs, so associations that point at

@@ -74,9 +74,10 @@ namespace UCEditor
 
                 // The grid binds to a fresh list selected by path ID, so Path.Steps elsewhere is
                 // not the list the grid shows, and row indexes here match positions in steps.
+                // A BindingSource over it keeps its cells editable under Mono too.
                 steps = new Steps(path.Model).Select("Path=" + path.ID);
 
-                dgSteps.DataSource = steps;
+                dgSteps.DataSource = new BindingSource(steps, null);
                 dgSteps.Columns["Type"].Visible = false;
                 dgSteps.Columns["ID"].Visible = false;
                 dgSteps.Columns["NumberValue"].Visible = false;
@@ -412,18 +413,21 @@ namespace UCEditor
 
             // The placeholder text is stored as an empty precondition so it never becomes saved
             // model text.
-            if (txtPrecondition.Text == "(Provide a precondition)")
+            string precondition = txtPrecondition.Text == "(Provide a precondition)" ? string.Empty : txtPrecondition.Text;
+
+            // Showing a path sets the checkbox to the path's own value, which is no change.
+            if (precondition == Path.Precondition && chkConcurrent.Checked == Path.Parallel) return;
+
+            if (Changing != null)
             {
-                Path.Precondition = string.Empty;
-            }
-            else
-            {
-                Path.Precondition = txtPrecondition.Text;
+                Changing(this, EventArgs.Empty);
             }
 
-            // Both the precondition and the concurrent flag are written on every call, so toggling
-            // the checkbox also commits any pending precondition text.
+            // Both the precondition and the concurrent flag are written, so toggling the checkbox
+            // also commits any pending precondition text.
+            Path.Precondition = precondition;
             Path.Parallel = chkConcurrent.Checked;
+            UCModels.Notify(Path);
         }
 
         private void chkConcurrent_CheckedChanged(object sender, EventArgs e)

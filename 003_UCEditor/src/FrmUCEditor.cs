@@ -125,6 +125,7 @@ namespace UCEditor
         {
             CommitEdits();
             DataIO.WriteModel(model, path);
+            model.AcceptChanges();
             modelPath = path;
             dirty = false;
             Settings.Default.Path = path;
@@ -139,7 +140,7 @@ namespace UCEditor
 
         private void UpdateTitle()
         {
-            Text = "Use case editor - " + (modelPath == null ? "(new model)" : System.IO.Path.GetFileName(modelPath)) + (dirty ? " *" : "");
+            Text = "Use case editor - " + (modelPath == null ? "(new model)" : System.IO.Path.GetFileName(modelPath)) + (dirty || model.HasChanges() ? " *" : "");
             mnuUndo.Enabled = DataIO.CanUndo(undoStack);
         }
 
@@ -153,7 +154,7 @@ namespace UCEditor
 
         private void FrmUCEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (dirty)
+            if (dirty || model.HasChanges())
             {
                 DialogResult answer = MessageBox.Show(this, "Save the changes to the model?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
@@ -198,7 +199,7 @@ namespace UCEditor
 
         private void mnuNew_Click(object sender, EventArgs e)
         {
-            if (!dirty || MessageBox.Show(this, "Discard the changes to the model?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (!(dirty || model.HasChanges()) || MessageBox.Show(this, "Discard the changes to the model?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 NewModel();
         }
 
@@ -357,7 +358,19 @@ namespace UCEditor
         private void SaveDiagram()
         {
             if (CurrentPanel == ucDiagram && ucDiagram.Package != null)
-                ucDiagram.SaveDiagram();
+                WriteLayout(ucDiagram.SaveDiagram);
+        }
+
+        /// <summary>
+        /// Writing the package diagram's layout is no edit of its own: moving an item raised
+        /// Changing, so a model without other changes stays unchanged.
+        /// </summary>
+        private void WriteLayout(Action write)
+        {
+            bool edited = model.HasChanges();
+            write();
+            if (!edited)
+                model.AcceptChanges();
         }
 
         /// <summary>
@@ -386,7 +399,7 @@ namespace UCEditor
             if (item is Package)
             {
                 ShowPanel(ucDiagram);
-                ucDiagram.Package = (Package)item;
+                WriteLayout(() => ucDiagram.Package = (Package)item);
             }
             else if (item is UseCase)
             {

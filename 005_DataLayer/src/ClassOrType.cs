@@ -125,24 +125,25 @@ namespace DataLayer {
           throw new System.ArgumentException(
             "Class or Type with this name already exists");
         }
-        // When changing the name, need to change at all the links
-        foreach (ClassAttribute attr in Attributes) {
+        // When changing the name, need to change at all the links. They are gathered by the old
+        // name; the target list is read unfiltered so a self-association gets both ends renamed.
+        var owned = Attributes;
+        var at = new ClassAttributes(Model).Select("ClassOrTypeName='" + Utility.QuoteEncode(row.Name) + "'");
+        var sources = SourceOfAssociations;
+        var targets = new Associations(Model).Select("Target='" + Utility.QuoteEncode(row.Name) + "'", null);
+        // The name must change before the links are written, because their setters accept only a
+        // name that already exists as a class or type.
+        row.Name = value;
+        foreach (ClassAttribute attr in owned) {
           attr.Class = value;
         }
-        // Attributes typed by this class are found by the old name as well.
-        var at = new ClassAttributes(Model).Select("ClassOrTypeName='" + Utility.QuoteEncode(row.Name) + "'");
         foreach (ClassAttribute attr in at) {
           attr.ClassOrTypeName = value;
         }
-        // The name must change before associations are updated, because the SourceName and
-        // TargetName setters accept only a name that already exists as a class or type.
-        row.Name = value;
-        // The lists are fetched with the new name still unmatched in association rows. The getter
-        // reads the new name while the rows hold the old one, so these loops may find nothing.
-        foreach (Association src in SourceOfAssociations) {
+        foreach (Association src in sources) {
           src.SourceName = value;
         }
-        foreach (Association dst in TargetOfAssociations) {
+        foreach (Association dst in targets) {
           dst.TargetName = value;
         }
       }

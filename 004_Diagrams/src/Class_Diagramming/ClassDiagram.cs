@@ -232,7 +232,7 @@ namespace Diagrams.Class_Diagramming
                         {
                             RectangleF sbb = source.BoundingBox(g);
 
-                            float yloc = (sbb.Bottom) + giconn.RevLabel.BoundingBox(g).Height + 24;
+                            float yloc = (sbb.Bottom) + (giconn.RevLabel == null ? 0 : giconn.RevLabel.BoundingBox(g).Height) + 24;
                             float xloc = (sbb.Right) + 16;
 
                             giconn.Ends.Insert(1, RectTracker.GridRound(new PointF(source.Location.X, yloc), this.gridSpacing));
