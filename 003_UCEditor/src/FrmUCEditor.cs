@@ -138,9 +138,17 @@ namespace UCEditor
             get { return model; }
         }
 
+        /// <summary>
+        /// An edit raised Changing, or left a changed row that no save, load or check-in accepted.
+        /// </summary>
+        private bool Unsaved
+        {
+            get { return dirty || model.HasChanges(); }
+        }
+
         private void UpdateTitle()
         {
-            Text = "Use case editor - " + (modelPath == null ? "(new model)" : System.IO.Path.GetFileName(modelPath)) + (dirty || model.HasChanges() ? " *" : "");
+            Text = "Use case editor - " + (modelPath == null ? "(new model)" : System.IO.Path.GetFileName(modelPath)) + (Unsaved ? " *" : "");
             mnuUndo.Enabled = DataIO.CanUndo(undoStack);
         }
 
@@ -154,7 +162,7 @@ namespace UCEditor
 
         private void FrmUCEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (dirty || model.HasChanges())
+            if (Unsaved)
             {
                 DialogResult answer = MessageBox.Show(this, "Save the changes to the model?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !Save()))
@@ -199,7 +207,7 @@ namespace UCEditor
 
         private void mnuNew_Click(object sender, EventArgs e)
         {
-            if (!(dirty || model.HasChanges()) || MessageBox.Show(this, "Discard the changes to the model?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (!Unsaved || MessageBox.Show(this, "Discard the changes to the model?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 NewModel();
         }
 
