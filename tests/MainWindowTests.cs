@@ -324,9 +324,15 @@ namespace UCEditor.Tests
             Assert.False(M.HasChanges());
             Path primary = new UseCases(M).Find("Sell item").PrimaryPath;
             w.SelectItem(primary);
-            DataGridViewCell cell = Find<DataGridView>(w.CurrentPanel, "dgSteps").Rows[0].Cells["Description"];
+            Find<TabControl>(w.CurrentPanel, "tabControl1").SelectedIndex = 1;
+            Application.DoEvents();
+            DataGridView grid = Find<DataGridView>(w.CurrentPanel, "dgSteps");
+            Assert.False(grid.Columns["Path"].Visible || grid.Columns["ID"].Visible);
+            DataGridViewCell cell = grid.Rows[0].Cells["Description"];
             Assert.False(cell.ReadOnly);
             cell.Value = "Clerk weighs the item";
+            w.SelectItem(new Actors(M).Find("Clerk"));
+            Assert.EndsWith(" *", w.Text);
             bool asked = false;
             Answer<Form>(f => { asked = true; f.Close(); });
             ((ToolStripMenuItem)Find<MenuStrip>(w, "mnuMain").Items[0]).DropDownItems[0].PerformClick();

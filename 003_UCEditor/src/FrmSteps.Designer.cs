@@ -62,6 +62,7 @@ namespace UCEditor
             this.dgSteps.TabIndex = 3;
             this.ttSteps.SetToolTip(this.dgSteps, resources.GetString("dgSteps.ToolTip"));
             this.dgSteps.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.dgSteps_DataError);
+            this.dgSteps.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dgSteps_DataBindingComplete);
             // 
             // cbxExtStep
             // 

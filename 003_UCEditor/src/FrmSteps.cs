@@ -78,22 +78,6 @@ namespace UCEditor
                 steps = new Steps(path.Model).Select("Path=" + path.ID);
 
                 dgSteps.DataSource = new BindingSource(steps, null);
-                dgSteps.Columns["Type"].Visible = false;
-                dgSteps.Columns["ID"].Visible = false;
-                dgSteps.Columns["NumberValue"].Visible = false;
-                dgSteps.Columns["Path"].Visible = false;
-
-                dgSteps.Columns["Number"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-                dgSteps.Columns["Number"].ReadOnly = true;
-                dgSteps.Columns["Number"].HeaderText = "No.";
-
-                dgSteps.Columns["Description"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-                dgSteps.Columns["Description"].CellTemplate.Style.WrapMode = DataGridViewTriState.True;
-
-                dgSteps.Columns["Include"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-                dgSteps.Columns["Include"].ReadOnly = true;
-                dgSteps.Columns["Include"].HeaderText = "«include»";
-
                 dgSteps.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
 
                 txtPrecondition.GlossaryKeys = new GlossaryEntries(path.Model);
@@ -384,6 +368,31 @@ namespace UCEditor
         }
 
         private string dataErrorMessage;
+
+        /// <summary>
+        /// The columns are set up each time the grid's binding completes, since Mono builds them
+        /// again from the data source when the grid is first shown.
+        /// </summary>
+        private void dgSteps_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            if (dgSteps.DataSource == null) return;
+            dgSteps.Columns["Type"].Visible = false;
+            dgSteps.Columns["ID"].Visible = false;
+            dgSteps.Columns["NumberValue"].Visible = false;
+            dgSteps.Columns["Path"].Visible = false;
+
+            dgSteps.Columns["Number"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            dgSteps.Columns["Number"].ReadOnly = true;
+            dgSteps.Columns["Number"].HeaderText = "No.";
+
+            dgSteps.Columns["Description"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            dgSteps.Columns["Description"].CellTemplate.Style.WrapMode = DataGridViewTriState.True;
+
+            dgSteps.Columns["Include"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            dgSteps.Columns["Include"].ReadOnly = true;
+            dgSteps.Columns["Include"].HeaderText = "«include»";
+        }
+
         /// <summary>
         /// The grid's error is captured here instead of letting the default DataError dialog
         /// appear.

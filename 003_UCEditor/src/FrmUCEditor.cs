@@ -395,6 +395,7 @@ namespace UCEditor
         {
             if (!showingNode && e.Node != null)
                 ShowItem(e.Node.Tag);
+            UpdateTitle();
         }
 
         /// <summary>
