@@ -7,6 +7,7 @@ using Diagrams.ActivityDiagramming;
 using Diagrams.Class_Diagramming;
 using Diagrams.Use_Case_Diagramming;
 using GlossaryControls;
+using VersionRetriever;
 using Xunit;
 
 namespace UCEditor.Tests
@@ -101,6 +102,28 @@ namespace UCEditor.Tests
             ModelGlossary g = new ModelGlossary { GlossaryKeys = new[] { "order", "item" } };
             Assert.Equal(new[] { 4, 5, 15, 4 }, g.MarkEntries("One Order, one item; reorder"));
             Assert.Empty(g.MarkEntries(""));
+        }
+
+        private static void ReadAppData()
+        {
+            AppData app = new AppData();
+            AppDomain.CurrentDomain.SetData("about", app.ShortName + " " + app.Version);
+        }
+
+        [Fact]
+        public void AppDataDescribesItsCallerWhenNoEntryAssemblyStartedTheProcess()
+        {
+            // A new application domain runs no entry assembly, so AppData falls back to its caller.
+            AppDomain domain = AppDomain.CreateDomain("about", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(ReadAppData);
+                Assert.Equal("UCEditor.Tests 1.0.0.0", domain.GetData("about"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
     }
 }

@@ -24,7 +24,7 @@ namespace UCEditor.Tests
             Steps steps = new Steps(m);
             steps.NewStepInPath(sell.PrimaryPath).Description = "Clerk scans the item";
             steps.NewStepInPath(sell.PrimaryPath).Description = "Customer pays";
-            new UseCases(m).Create("Refund item", "", pkg, "", "").BriefDescription = "The clerk refunds";
+            new UseCases(m).Create("Refund item", "The clerk refunds", pkg, "", "");
             ClassOrTypes cts = new ClassOrTypes(m);
             cts.Create("Order", "An order", true);
             cts.Create("Item", "A thing for sale", true);
@@ -57,6 +57,7 @@ namespace UCEditor.Tests
             Assert.Equal(new[] { "Clerk scans the item", "Customer pays" }, sell.PrimaryPath.Steps.Select(s => s.Description));
             Assert.Equal("Item", new ClassOrTypes(back).Find("Order").Associations[0].TargetName);
             Assert.Single(new NFRequirements(back).All(sell));
+            Assert.Equal("The clerk refunds", new UseCases(back).Find("Refund item").BriefDescription);
             // New rows continue the numbering of the rows read back.
             Path alt = new Paths(back).NewPath("Sell item", false);
             Assert.True(alt.ID > sell.PrimaryPath.ID);
@@ -80,6 +81,7 @@ namespace UCEditor.Tests
             Assert.Equal("Cashier", uc.InitiatingActor.Name);
             Assert.Equal(2, uc.PrimaryPath.Steps.Count);
             Assert.Equal("Shop", uc.Package.Name);
+            Assert.Single(new NFRequirements(m).All(uc));
             // A class's rename follows to the attributes typed by it and to both ends of a
             // self-association.
             new ClassAttributes(m).Create("Lines", "Order", "Item");
@@ -158,6 +160,9 @@ namespace UCEditor.Tests
             UCModel copy = DataIO.ReadModel<UCModel>(System.IO.Path.Combine(dest, "Shop.xz"));
             Assert.Equal("Works the counter", new Actors(copy).Find("Clerk").Description);
             Assert.Throws<ArgumentException>(() => new VersionControl(dir, "Shop"));
+            // A folder whose name only ends with the model's name still gets the model's folder.
+            new VersionControl(System.IO.Path.Combine(dir, "WorkShop"), "Shop");
+            Assert.True(Directory.Exists(System.IO.Path.Combine(dir, "WorkShop", "Shop")));
         }
 
         [Fact]
@@ -174,6 +179,11 @@ namespace UCEditor.Tests
             new NFRequirements(m).MergeNFRequirement(new NFRequirements(other).All()[0]);
             Assert.Equal(2, new NFRequirements(m).All().Count);
             Assert.NotNull(new GlossaryEntries(m).MergeGlossaryEntry(new GlossaryEntries(other).Find("Clerk")));
+            // A merged step's include is renamed through the table of renamed use cases.
+            Step including = new UseCases(other).Find("Sell item").PrimaryPath.Steps[0];
+            including.Include = "Refund item";
+            Dictionary<string, string> renamed = new Dictionary<string, string> { { "Refund item", "Refund item1" } };
+            Assert.Equal("Refund item1", new Steps(m).MergeStepPath(including, merged.UseCases[0].PrimaryPath, renamed).Include);
         }
 
         [Fact]
@@ -185,10 +195,39 @@ namespace UCEditor.Tests
             Path b = paths.NewPath("Sell item", false);
             Paths.Reposition(b, a);
             Assert.Equal(new[] { b, a }, new UseCases(m).Find("Sell item").OtherPaths);
+            // Moving down, a path lands just above its target too.
+            Path c = paths.NewPath("Sell item", false);
+            Paths.Reposition(b, c);
+            Assert.Equal(new[] { a, b, c }, new UseCases(m).Find("Sell item").OtherPaths);
             NFRequirements nfrs = new NFRequirements(m);
             NFRequirement second = nfrs.Create("Safe", "No data lost");
             NFRequirements.Reposition(second, nfrs.All()[0]);
             Assert.Equal("Safe", nfrs.All()[0].Title);
+            Assert.Equal(1, nfrs.All()[0].Number);
+            Assert.Equal(new[] { "Safe", "Fast" }, nfrs.Select("", "Title DESC").Select(n => n.Title));
+        }
+
+        [Fact]
+        public void APathKnowsThePathsThatMergeIntoIt()
+        {
+            UCModel m = SampleModel.Build();
+            Path primary = new UseCases(m).Find("Sell item").PrimaryPath;
+            Assert.False(primary.HasBranchersOrMergers);
+            new Paths(m).NewPath("Sell item", false).MrgStepID = primary.Steps[1].ID;
+            Assert.True(primary.HasBranchersOrMergers);
+        }
+
+        [Fact]
+        public void WrappersOfOneRowHashAlike()
+        {
+            UCModel m = SampleModel.Build();
+            Func<UseCase> sell = () => new UseCases(m).Find("Sell item");
+            Func<object>[] lookups = {
+                () => new Actors(m).Find("Clerk"), sell, () => new ClassOrTypes(m).Find("Order"),
+                () => new ClassAttributes(m).Find("Order", "Total"), () => new ClassOrTypes(m).Find("Order").Associations[0],
+                () => sell().PrimaryPath, () => sell().PrimaryPath.Steps[0], () => new NFRequirements(m).All()[0],
+                () => new GlossaryEntries(m).Find("Clerk") };
+            Assert.All(lookups, find => Assert.Single(new HashSet<object> { find(), find() }));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace VersionRetriever
 {
@@ -14,28 +15,33 @@ namespace VersionRetriever
         /// <summary>
         /// Initializes a new instance of the <see cref="AppData"/> class.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public AppData()
-            : this(true)
+            : this(true, Assembly.GetCallingAssembly())
         { }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AppData"/> class.
         /// </summary>
         /// <param name="seekEntryAssembly">if set to <c>true</c> [seek entry assembly].</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public AppData(bool seekEntryAssembly)
+            : this(seekEntryAssembly, Assembly.GetCallingAssembly())
+        { }
+
+        private AppData(bool seekEntryAssembly, Assembly caller)
         {
             // When seekEntryAssembly is false, callingAssembly stays null here, so the calling
             // assembly is always the one used.
             if (seekEntryAssembly)
                 callingAssembly = Assembly.GetEntryAssembly();
 
-            // GetCallingAssembly reports the assembly of the method that called this constructor.
-            // Through the parameterless constructor that method is AppData() itself, so this
-            // library's own assembly is returned, not the application's. The fallback is reached
-            // when seekEntryAssembly is false or when GetEntryAssembly returns null, as it can
-            // when no managed entry point started the process.
+            // The caller is the assembly of the method that called a public constructor, taken in
+            // that constructor, so it is the application's, not this library's. The fallback is
+            // reached when seekEntryAssembly is false or when GetEntryAssembly returns null, as it
+            // can when no managed entry point started the process.
             if (callingAssembly == null)
-                callingAssembly = Assembly.GetCallingAssembly();
+                callingAssembly = caller;
 
             if (callingAssembly == null)
                 throw new InvalidOperationException("Cannot get the application data for this type of application");

@@ -85,9 +85,8 @@ namespace DataLayer {
     /// </summary>
     /// <returns></returns>
     public override int GetHashCode() {
-      // The hash comes from object identity, so equal actors can hash differently; keep that in
-      // mind before using actors as dictionary keys or in hash sets.
-      return base.GetHashCode();
+      // The hash comes from the name, as Equals does.
+      return Name.GetHashCode();
     }
 
     /// <summary>

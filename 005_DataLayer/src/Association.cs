@@ -66,8 +66,8 @@ namespace DataLayer {
     /// </summary>
     /// <returns>Hash code</returns>
     public override int GetHashCode() {
-      // The hash uses object identity, so it does not agree with Equals.
-      return base.GetHashCode();
+      // The hash is built from the same fields as Equals, so equal associations hash alike.
+      return (SourceName + "\n" + TargetName + "\n" + Label).GetHashCode();
     }
 
     /// <summary>

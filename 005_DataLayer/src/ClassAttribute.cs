@@ -65,8 +65,8 @@ namespace DataLayer {
     /// </summary>
     /// <returns></returns>
     public override int GetHashCode() {
-      // The hash uses object identity, so it does not agree with Equals.
-      return base.GetHashCode();
+      // The hash is built from the same name and owner as Equals.
+      return (Name + "\n" + Class).GetHashCode();
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace DataLayer {
     /// false otherwise</returns>
     public override bool Equals(object obj) {
       ClassOrType a = obj as ClassOrType;
-      // Equality uses Name only, and the hash below does not follow it.
+      // Equality uses Name only, and so does the hash below.
       return (a != null && a.Name == Name);
     }
 
@@ -91,7 +91,7 @@ namespace DataLayer {
     /// </summary>
     /// <returns>Hash code</returns>
     public override int GetHashCode() {
-      return base.GetHashCode();
+      return Name.GetHashCode();
     }
 
     /// <summary>

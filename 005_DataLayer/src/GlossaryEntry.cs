@@ -62,8 +62,8 @@ namespace DataLayer {
     /// otherwise false</returns>
     public override bool Equals(object obj) {
       GlossaryEntry a = obj as GlossaryEntry;
-      // Terms are compared ignoring case, so "Order" and "order" are the same entry. The hash
-      // below does not follow this.
+      // Terms are compared ignoring case, so "Order" and "order" are the same entry, and the
+      // hash below ignores case too.
       return (a != null && string.Compare(a.Term, Term, true)==0);
     }
 
@@ -72,7 +72,7 @@ namespace DataLayer {
     /// </summary>
     /// <returns>Hash code for this object</returns>
     public override int GetHashCode() {
-      return base.GetHashCode();
+      return System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(Term);
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ namespace DataLayer
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ID;
         }
 
         #endregion Overrides
@@ -73,9 +73,9 @@ namespace DataLayer
             get {
                 if (RowInvalid())
                     return 0;
-                // The position comes from the table's row order, not from AuxData; with the third
-                // row in the table, Number is 3.
-                return 1 + row.Table.Rows.IndexOf(row);
+                // The position comes from the complete list, which All() gives in AuxData order, so
+                // it follows Reposition.
+                return 1 + new NFRequirements(Model).All().IndexOf(this);
             }
         }
 
@@ -115,9 +115,9 @@ namespace DataLayer
                 DataRow[] rows = Model.DTLinkNFRUseCase.Select("NFRID=" + this.ID);
                 foreach (DataRow dr in rows)
                 {
-                    // Use-case names are stored quote-encoded in the link table, so they are
-                    // decoded before the lookup; links to missing use cases are skipped.
-                    string name = Utility.QuoteDecode((dr as UCModel.DTLinkNFRUseCaseRow).UseCase);
+                    // Use-case names are stored as they are in the link table (QuoteEncode only
+                    // escapes them inside filters); links to missing use cases are skipped.
+                    string name = (dr as UCModel.DTLinkNFRUseCaseRow).UseCase;
                     UseCase uc = ucs.Find(name);
                     if (uc != null)
                         ve.Add(uc);

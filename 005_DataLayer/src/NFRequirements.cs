@@ -74,7 +74,7 @@ namespace DataLayer
             {
                 DataRow[] r = null;
                 if (String.IsNullOrEmpty(where)) {
-                    r = model.DTNFRequirements.Select();
+                    r = model.DTNFRequirements.Select(null, order);
                 } else if (String.IsNullOrEmpty(order)) {
                     r = model.DTNFRequirements.Select(where);
                 } else {

@@ -70,7 +70,7 @@ namespace DataLayer
         /// <returns>Hash</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ID;
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace DataLayer
                 }
                 foreach (Path p in UseCase.Paths)
                 {
-                    if (this.Equals(p.PathBranchedFrom) || p.Equals(p.PathMergedTo))
+                    if (this.Equals(p.PathBranchedFrom) || this.Equals(p.PathMergedTo))
                         return true;
                 }
                 return false;
@@ -658,11 +658,10 @@ namespace DataLayer
 
                 DataLayer.UseCase uc = replacer.UseCase;
                 List<DataLayer.Path> paths = uc.OtherPaths;
-                int i1 = paths.IndexOf(replacee);
-
-                // The insertion index is taken before removal. Moving a path from above the target
-                // therefore lands it one slot below the target's original place.
+                // The insertion index is taken after removal, so the path lands just above the
+                // target whichever side it came from.
                 paths.Remove(replacer);
+                int i1 = paths.IndexOf(replacee);
                 paths.Insert(i1, replacer);
 
                 // Every alternate path is renumbered from "001" in list order. For four alternates

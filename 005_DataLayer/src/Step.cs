@@ -63,7 +63,8 @@ namespace DataLayer
         /// <returns>Hash</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode ();
+            // Equal steps share their number, so the number's hash agrees with Equals.
+            return Number.GetHashCode();
         }
         /// <summary>
         /// Determine if the underlying database row is in some way invalid
@@ -570,10 +571,12 @@ namespace DataLayer
                 return s;
             }
             // The step is appended at its source number, shifting any existing steps at or above
-            // it. Include is not copied.
+            // it. Include is copied under the new name of a use case the rename table holds.
             Step ns = (new Steps(p.Model)).NewStep(s.NumberValue, p.ID);
             ns.Description = s.Description;
             ns.Type = s.Type;
+            if (!string.IsNullOrEmpty(s.Include) && ucNameTable.ContainsKey(s.Include))
+                ns.Include = ucNameTable[s.Include];
             return ns;
         }
 

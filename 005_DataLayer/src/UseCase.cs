@@ -20,15 +20,14 @@ namespace DataLayer {
 			row.Delete(); row = null;
 		}
 		/// <summary>
-		/// Equality is by name only, while GetHashCode is per instance, so two equal use cases can
-		/// hash differently in a dictionary or set.
+		/// Equality is by name only, and so is GetHashCode.
 		/// </summary>
 		public override bool Equals(object obj) {
 			UseCase uc = obj as UseCase;
 			return ((uc != null) && (uc.Name == Name));
 		}
 
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return Name.GetHashCode(); }
 		/// <summary>
 		/// A deleted or detached row reads as empty, so getters return "", 0, null or an empty list
 		/// for it instead of throwing.
@@ -46,6 +45,8 @@ namespace DataLayer {
 				// each selected by the old name, so row.Name is changed last.
 				DataRow[] drs = Model.DTLinkActorUseCase.Select("UseCaseName='" + Utility.QuoteEncode(Name) + "'");
 				if (drs != null) foreach (UCModel.DTLinkActorUseCaseRow link in drs) link.UseCaseName = value;
+				DataRow[] nrs = Model.DTLinkNFRUseCase.Select("UseCase='" + Utility.QuoteEncode(Name) + "'");
+				if (nrs != null) foreach (UCModel.DTLinkNFRUseCaseRow link in nrs) link.UseCase = value;
 				DataRow[] prs = Model.DTPaths.Select("UseCase='" + Utility.QuoteEncode(Name) + "'");
 				if (prs != null) foreach (UCModel.DTPathsRow pathRow in prs) pathRow.UseCase = value;
 				// Extends and Include hold use case names, so they are rewritten here to keep
@@ -259,7 +260,7 @@ namespace DataLayer {
 			// Returns null when the name is taken; callers use this to probe for a free name.
 			if (Find(nm) != null) return null;
 			UseCase uc = new UseCase(model.DTUseCases.AddDTUseCasesRow(nm, p.Name, string.Empty, 0, succ, min));
-			new Paths(model).Create("", "", "", "", uc.Name, true);
+			new Paths(model).Create("", "", "", desc, uc.Name, true);
 			return uc;
 		}
 		// New use case in package p

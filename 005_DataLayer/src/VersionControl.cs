@@ -20,23 +20,23 @@ namespace DataLayer {
       foreach (ModelVersion ver in this.All()) if (!File.Exists(VersionStore.VersionPath(path, ver.VersionNumber))) throw new ArgumentException("Models in model store do not match list of models in index");
     }
     public VersionControl(string path, string modelName) {
-      // The model name is added as the final folder unless the path already ends with it.
-      if (!path.EndsWith(modelName, StringComparison.CurrentCultureIgnoreCase)) path += "\\" + modelName;
+      // The model name is added as the final folder unless the path's last folder already is it.
+      if (string.Compare(System.IO.Path.GetFileName(path), modelName, true) != 0) path += "\\" + modelName;
       if (File.Exists(VersionStore.IndexPath(path))) throw new ArgumentException("A model store already exists at this location");
       if (!Directory.Exists(path)) Directory.CreateDirectory(path);
       // The index is written to disk first, then the store is checked the same way an opened store
       // is.
-      using (VersionStore vs = new VersionStore()) {
-        this.versionStore = vs;
-        vs.Path = path;
-        vs.AcceptChanges();
-        DataIO.WriteModel<VersionStore>(vs, vs.IndexPath());
-        string[] fis = Directory.GetFiles(path, "*.xz");
-        bool foundfile = false;
-        if (fis != null) foreach (string fi in fis) if (string.Compare(fi, VersionStore.IndexPath(path), true) == 0) { foundfile = true; break; }
-        if (!foundfile) throw new ArgumentException("Model store has no version control index file");
-        foreach (ModelVersion ver in this.All()) if (!File.Exists(VersionStore.VersionPath(path, ver.VersionNumber))) throw new ArgumentException("Models in model store do not match list of models in index");
-      }
+      // The store stays in the field for later check-ins, so it is not disposed here.
+      VersionStore vs = new VersionStore();
+      this.versionStore = vs;
+      vs.Path = path;
+      vs.AcceptChanges();
+      DataIO.WriteModel<VersionStore>(vs, vs.IndexPath());
+      string[] fis = Directory.GetFiles(path, "*.xz");
+      bool foundfile = false;
+      if (fis != null) foreach (string fi in fis) if (string.Compare(fi, VersionStore.IndexPath(path), true) == 0) { foundfile = true; break; }
+      if (!foundfile) throw new ArgumentException("Model store has no version control index file");
+      foreach (ModelVersion ver in this.All()) if (!File.Exists(VersionStore.VersionPath(path, ver.VersionNumber))) throw new ArgumentException("Models in model store do not match list of models in index");
     }
     private static List<ModelVersion> ToList(System.Data.DataRow[] ra) {
       List<ModelVersion> l = new List<ModelVersion>(ra.Length);
