@@ -257,6 +257,17 @@ namespace UCEditor.Tests
         public void ClassPanelRenamesTheClassAndGoesToItsAssociation()
         {
             w.SelectItem(new ClassOrTypes(M).Find("Order"));
+            // Turning a class with attributes into a type asks once; refused, the class stays.
+            HashSet<Form> asked = new HashSet<Form>();
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += (s, e) => { Form dlg = Application.OpenForms.OfType<Form>().LastOrDefault(f => f.Modal); if (dlg != null && asked.Add(dlg)) dlg.Close(); };
+            t.Start();
+            Find<RadioButton>(w.CurrentPanel, "rbType").Checked = true;
+            t.Stop();
+            Assert.Single(asked);
+            Assert.True(new ClassOrTypes(M).Find("Order").IsClass);
+            Assert.True(Find<RadioButton>(w.CurrentPanel, "rbClass").Checked);
+            Assert.True(Find<DataGridView>(w.CurrentPanel, "dgvAttributes").Visible);
             Edit("txtClassOrTypeName", "Purchase");
             Association assoc = new ClassOrTypes(M).Find("Purchase").SourceOfAssociations.Single();
             Assert.Equal("Purchase", new ClassAttributes(M).All().Single().Class);
@@ -468,6 +479,10 @@ namespace UCEditor.Tests
             Assert.True(File.Exists(System.IO.Path.ChangeExtension(file, ".css")));
             Assert.Contains("src=\"./U_23Sales.png\"", html);
             Assert.True(File.Exists(System.IO.Path.Combine(fx.Dir, "U_23Sales.png")));
+            // Saved in the folder where the diagrams are drawn, the report keeps its images.
+            string tmp = System.IO.Path.GetTempPath();
+            w.ExportReport(System.IO.Path.Combine(tmp, "report" + Guid.NewGuid().ToString("N") + ".htm"), Renderer.PgSize.A4);
+            Assert.True(File.Exists(System.IO.Path.Combine(tmp, "U_23Sales.png")));
         }
 
         [Fact]

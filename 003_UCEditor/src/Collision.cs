@@ -31,7 +31,8 @@ namespace UCEditor
       return new Collision { ModelObject = ModelObject,
         ModelItemType = this.ModelItemType,
         Caption = Caption, Field = Field,
-        Latest = Latest, Proposed = Proposed
+        Latest = Latest, Proposed = Proposed,
+        checkCollide = checkCollide
       };
     }
   }

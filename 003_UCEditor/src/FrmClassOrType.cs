@@ -288,9 +288,11 @@ namespace UCEditor
                             DialogResult res = MessageBox.Show(this, "If you convert this class to a simple type, all\r\nits attributes and associations wil be deleted.\r\nAre you sure you want to do this?",
                                 "Attributes/associations will be deleted", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 
-                            // On refusal, IsClass, name and description stay untouched.
+                            // On refusal, IsClass, name and description stay untouched, and the
+                            // panel goes back to showing a class.
                             if (res != System.Windows.Forms.DialogResult.OK)
                             {
+                                this.rbClass.Checked = true;
                                 UCModels.Notify(this.classOrType);
                                 return;
                             }
@@ -382,11 +384,16 @@ namespace UCEditor
         }
 
         /// <summary>
-        /// Both radio buttons are wired to this handler, so it runs for each button whose state
-        /// flips. The grids and labels are shown only for classes.
+        /// Both radio buttons are wired to this handler; only the button that becomes checked acts,
+        /// so a flip applies once. The grids and labels are shown only for classes.
         /// </summary>
         private void rbType_CheckedChanged(object sender, EventArgs e)
         {
+            if (!((RadioButton)sender).Checked)
+            {
+                return;
+            }
+
             this.lblAttributes.Visible = this.rbClass.Checked;
             this.dgvAttributes.Visible = this.rbClass.Checked;
             this.lblAssociations.Visible = this.rbClass.Checked;

@@ -74,7 +74,7 @@ namespace UCEditor
         /// </summary>
         private void SetCollisionRecords()
         {
-            if (this.Proposed == null || this.Latest == null)
+            if (this.ProposedModel == null || this.LatestModel == null)
             {
                 return;
             }

@@ -95,8 +95,8 @@ namespace UCEditor
 
         private void txtTerm_Leave(object sender, EventArgs e)
         {
-            // An entry must be set before focus leaves. Leaving without an edit writes nothing.
-            if (ge.Term != txtTerm.Text)
+            // With no entry nothing is written. Leaving without an edit writes nothing.
+            if (ge != null && ge.Term != txtTerm.Text)
                 ApplyChange();
         }
 
@@ -114,7 +114,7 @@ namespace UCEditor
 
         private void txtDescription_Leave(object sender, EventArgs e)
         {
-            if (ge.Description != txtDescription.Text)
+            if (ge != null && ge.Description != txtDescription.Text)
                 ApplyChange();
         }
 

@@ -86,7 +86,7 @@ namespace UCEditor
         {
             // Writes back only when the text differs, so leaving an untouched box raises no
             // Changing or Notify.
-            if (nfRequirement.Description != this.txtDescription.Text)
+            if (nfRequirement != null && nfRequirement.Description != this.txtDescription.Text)
             {
                 ApplyChange();
             }
@@ -102,7 +102,7 @@ namespace UCEditor
 
         private void txtTerm_Leave(object sender, EventArgs e)
         {
-            if (nfRequirement.Title != this.txtTerm.Text)
+            if (nfRequirement != null && nfRequirement.Title != this.txtTerm.Text)
             {
                 ApplyChange();
             }

@@ -89,7 +89,7 @@ namespace UCEditor
 
         private void dgvNFRequirements_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == 0 && e.RowIndex >= 0)
+            if (e.ColumnIndex == 0 && e.RowIndex >= 0 && useCase != null)
             {
                 // Cells[1] is the hidden ID column and Cells[0] the checkbox. Value still holds
                 // the state from before this click, so false means the box is being ticked.

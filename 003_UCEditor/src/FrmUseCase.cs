@@ -357,30 +357,35 @@ namespace UCEditor {
                         "<link href=\"" + System.IO.Path.GetFileName(styleSheet) + "\" rel=\"stylesheet\" type=\"text/css\" />\r\n" +
                         "</head>\r\n<body>\r\n");
 
-            foreach (Object o in doc) {
-                HTMLImage im = o as HTMLImage;
-                if (im != null) {
-                    // The output folder is the page's own, so images land beside the page and the
-                    // relative "./name" src written by HTMLImage resolves.
-                    string folderName = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(this.file));
-                    string picName = System.IO.Path.Combine(folderName, System.IO.Path.GetFileName(im.ImagePath));
-                    // Any older file with the same name in the output folder is deleted first,
-                    // since File.Move fails when the target exists.
-                    if (System.IO.File.Exists(picName))
-                        System.IO.File.Delete(picName);
+            try {
+                foreach (Object o in doc) {
+                    HTMLImage im = o as HTMLImage;
+                    if (im != null) {
+                        // The output folder is the page's own, so images land beside the page and the
+                        // relative "./name" src written by HTMLImage resolves.
+                        string folderName = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(this.file));
+                        string picName = System.IO.Path.Combine(folderName, System.IO.Path.GetFileName(im.ImagePath));
 
-                    // The image is moved, not copied, so its source path no longer exists after
-                    // Save; an image whose path was blanked at construction is skipped but still
-                    // written, as an empty string.
-                    if ((!String.IsNullOrEmpty(im.ImagePath)) && System.IO.File.Exists(im.ImagePath))
-                        System.IO.File.Move(im.ImagePath, picName);
+                        // The image is moved, not copied, so its source path no longer exists after
+                        // Save. An image whose path was blanked at construction, that an earlier Save
+                        // moved, or that already lies in the output folder stays as it is but is still
+                        // written; only a moved image replaces an older file of the same name, since
+                        // File.Move fails when the target exists.
+                        if ((!String.IsNullOrEmpty(im.ImagePath)) && System.IO.File.Exists(im.ImagePath)
+                            && string.Compare(System.IO.Path.GetFullPath(im.ImagePath), picName, true) != 0) {
+                            if (System.IO.File.Exists(picName))
+                                System.IO.File.Delete(picName);
+                            System.IO.File.Move(im.ImagePath, picName);
+                        }
+                    }
+
+                    str1.Write(o.ToString());
                 }
 
-                str1.Write(o.ToString());
+                str1.Write("</body></html>");
+            } finally {
+                str1.Close();
             }
-
-            str1.Write("</body></html>");
-            str1.Close();
         } // Save()
         public void Close() {
         } // Close()

@@ -13,8 +13,8 @@ namespace UCEditor
         static void Main(string[] args)
         {
             Application.ThreadException += Application_ThreadException;
-            // With this mode, UI-thread exceptions go to the empty handler below and are dropped
-            // without any message.
+            // With this mode, UI-thread exceptions go to the handler below, which shows their
+            // message.
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
             
             if (args.Length >= 1)
@@ -40,6 +40,7 @@ namespace UCEditor
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
+            MessageBox.Show(e.Exception.Message, "Use case editor", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }

@@ -105,7 +105,8 @@ namespace UCEditor
         /// </summary>
         public void Close()
         {
-            // no dispose for iTextSharp
+            // The output stream is released even when Save was never reached.
+            fs.Close();
         }
 
         /// <summary>
@@ -115,13 +116,10 @@ namespace UCEditor
         /// <param name="level">header level numbered from 0</param>
         public void WriteHeader(string s, int level)
         {
-            // The pending body paragraph is flushed first so the heading is placed after it in the
-            // document.
-            if (currPara != null)
-            {
-                doc.Add(currPara);
-            }
-            currPara = null;
+            // The pending body paragraph is ended first (as a cell while a table is open) and the
+            // table is closed, so the heading is placed after them in the document.
+            EndParagraph();
+            EndTable();
 
             // An out-of-range level falls back to the top-level heading style instead of throwing.
             if (level < 0 || level >= headingStyles.Length)
@@ -316,10 +314,10 @@ namespace UCEditor
         }
 
         /// <summary>
-        /// Begin a table with the given number of columns and border thickness.
+        /// Begin a table with the given number of columns and border colour.
         /// </summary>
         /// <param name="cols">columns number</param>
-        /// <param name="border">border thickness</param>
+        /// <param name="border">border colour as RGB</param>
         public void BeginTable(int cols, int border)
         {
             nCols = cols;
@@ -330,10 +328,10 @@ namespace UCEditor
         }
 
         /// <summary>
-        /// Begins a table with the given column widths and border thickness.
+        /// Begins a table with the given column widths and border colour.
         /// </summary>
         /// <param name="colWidths">column width array</param>
-        /// <param name="border">border thickness</param>
+        /// <param name="border">border colour as RGB</param>
         public void BeginTable(float[] colWidths, int border)
         {
             nCols = colWidths.Length;

@@ -60,9 +60,9 @@ namespace UCEditor
                 }
                 foreach (Actor a in la)            // select the actors in the use case
                 {
-                    // FindString matches a prefix, so an actor whose name begins with another
-                    // actor's name can tick the wrong item.
-                    int n = cklActors.FindString(a.Name);
+                    // The whole name is matched, so an actor whose name begins with another
+                    // actor's name ticks only its own item.
+                    int n = cklActors.FindStringExact(a.Name);
                     if (n != -1)
                     {
                         cklActors.SetItemChecked(n, true);
@@ -116,7 +116,7 @@ namespace UCEditor
             // initiator is always among the involved actors. Choosing "(not set)" matches no actor
             // and ticks nothing.
             string s = cbxInitActor.SelectedItem.ToString();
-            int n = cklActors.FindString(s);
+            int n = cklActors.FindStringExact(s);
             if (n != -1)
             {
                 cklActors.SetItemChecked(n, true);
@@ -128,7 +128,7 @@ namespace UCEditor
             // Unticking the actor that is currently the initiator resets the initiator to "not
             // set", keeping the two controls consistent.
             if (cklActors.SelectedIndex >= 0 && !cklActors.GetItemChecked(cklActors.SelectedIndex) &&
-                cklActors.FindString(cbxInitActor.SelectedItem.ToString()) == cklActors.SelectedIndex)
+                cklActors.FindStringExact(cbxInitActor.SelectedItem.ToString()) == cklActors.SelectedIndex)
             {
                 cbxInitActor.SelectedIndex = 0;
             }
