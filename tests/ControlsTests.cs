@@ -9,6 +9,7 @@ using Diagrams.Use_Case_Diagramming;
 using GlossaryControls;
 using VersionRetriever;
 using Xunit;
+using Path = DataLayer.Path;
 
 namespace UCEditor.Tests
 {
@@ -30,9 +31,19 @@ namespace UCEditor.Tests
             Size size;
             using (UCDiagram uc = new UCDiagram { Package = new Packages(m).Find("Sales") })
                 AssertImage(uc.DrawToImageFile(out size), size);
-            using (ActivityDiagram ad = new ActivityDiagram { UseCase = new UseCases(m).Find("Sell item") })
+            // The second of two branches without steps is laid out after the primary column, and
+            // still runs down a column of its own, not along the left edge.
+            UseCase sell = new UseCases(m).Find("Sell item");
+            for (int i = 0; i < 2; i++)
+            {
+                Path empty = new Paths(m).NewPath("Sell item", false);
+                empty.ExtStepID = sell.PrimaryPath.Steps[0].ID;
+                empty.MrgStepID = sell.PrimaryPath.Steps[1].ID;
+            }
+            using (ActivityDiagram ad = new ActivityDiagram { UseCase = sell })
             {
                 ad.PopulateDrawingList(true);
+                Assert.True(ad.GetDrawnRect().Left > 0);
                 AssertImage(ad.DrawToImageFile(out size), size);
             }
             using (ClassDiagram cd = new ClassDiagram { ClassList = new ClassOrTypes(m).AllClasses() })

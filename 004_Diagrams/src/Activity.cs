@@ -90,6 +90,8 @@ namespace Diagrams
             if (mode == DrawMode.ShowGrips)
                 g.DrawRectangle(Pens.Red, rect.X, rect.Y, rect.Width, rect.Height);
 
+            pen.Dispose();
+            sf.Dispose();
             g.EndContainer(state);
         }
 
@@ -108,6 +110,7 @@ namespace Diagrams
             // fill and border top-level figure so mitred corners will look good:
             g.FillPath(b, gp);
             g.DrawPath(p, gp);
+            gp.Dispose();
         }
 
         public void MoveBy(PointF vec, int gridSpacing)

@@ -161,6 +161,7 @@ namespace Diagrams
                 g.DrawRectangle(Pens.Red, r.X, r.Y, r.Width, r.Height);
             }
 
+            p.Dispose();
             g.EndContainer(container);
         }
 

@@ -24,7 +24,10 @@ namespace Diagrams
             // The path closes back on the origin, forming an open arrowhead outline drawn at the
             // destination end of each dashed line.
             CustomLineCap lc = new CustomLineCap(null, gp) { StrokeJoin = LineJoin.Miter };
+            // The pen keeps its own copy of the cap, so the cap and its path are released here.
             p.CustomEndCap = lc;
+            lc.Dispose();
+            gp.Dispose();
             p.LineJoin = LineJoin.Round;
             return p;
         }

@@ -112,6 +112,7 @@ namespace Diagrams
                 2.0f);
             // The outline is drawn after the fill so it sits on top.
             g.DrawEllipse(p, bounds);
+            p.Dispose();
          
 
             if (mode == DrawMode.ShowGrips)

@@ -246,11 +246,11 @@ namespace Diagrams
             AdjustEndPoints(g);
 
             // The background-colored squares hide the overlapping pen ends at each bend.
-            Brush bkBrush = new SolidBrush(bkColor);
-            if (mode != DrawMode.Normal)
+            Brush bkBrush = Brushes.Red;
+            if (mode == DrawMode.Normal)
             {
-                // Red highlight color
-                bkBrush = Brushes.Red;
+                // Background colour; otherwise the red highlight colour
+                bkBrush = new SolidBrush(bkColor);
             }
 
             // Draw from the end so that joints look nice.
@@ -280,6 +280,9 @@ namespace Diagrams
                 g.DrawRectangle(Pens.Red, r.X, r.Y, r.Width, r.Height);
             }
 
+            p.Dispose();
+            if (mode == DrawMode.Normal)
+                bkBrush.Dispose();
             g.EndContainer(container);
         }
 
@@ -506,7 +509,10 @@ namespace Diagrams
             gp2.AddLine(new Point(-2, -4), new Point(0, 0));
             CustomLineCap endcap = new CustomLineCap(null, gp2);
             endcap.StrokeJoin = LineJoin.Miter;
+            // The pen keeps its own copy of the cap, so the cap and its path are released here.
             p.CustomEndCap = endcap;
+            endcap.Dispose();
+            gp2.Dispose();
 
             p.LineJoin = LineJoin.Round;
             return p;

@@ -220,10 +220,14 @@ namespace Diagrams
                 GraphicsPath path = new GraphicsPath();
                 path.AddPolygon(arrPoints);
                 g.FillPath(brush, path);
+                path.Dispose();
             }
 
             if (mode == DrawMode.ShowGrips)
                 g.DrawRectangle(Pens.Red, textBox.X, textBox.Y, textBox.Width, textBox.Height);
+            font.Dispose();
+            if (mode == DrawMode.Normal)
+                brush.Dispose();
             g.EndContainer(containerState);
         }
 
@@ -258,6 +262,7 @@ namespace Diagrams
                 sz = g.MeasureString(text, font);
             else
                 sz = g.MeasureString(text, font, this.FixedWidth);
+            font.Dispose();
             return new RectangleF(Location, sz);
         }
 
@@ -328,7 +333,8 @@ namespace Diagrams
 
             // Clears the whole box first, so lines passing behind the figure don't show through
             // it.
-            g.FillRectangle(new SolidBrush(bkColor), r);
+            using (Brush backdrop = new SolidBrush(bkColor))
+                g.FillRectangle(backdrop, r);
 
             Pen aPen = new Pen((mode == DrawMode.Normal) ? Color.Black : Color.Red, 2.0f);
             g.FillEllipse(Brushes.White, location.X - 6, location.Y - 18, 12.0f, 12.0f);
@@ -343,6 +349,7 @@ namespace Diagrams
             g.DrawString(actor.Name, f, (mode == DrawMode.Highlight ? Brushes.Red : Brushes.Black), textR, sf);
             if (mode == DrawMode.ShowGrips)
                 g.DrawRectangle(Pens.Red, r.X, r.Y, r.Width, r.Height);
+            aPen.Dispose();
             g.EndContainer(containerState);
         }
 
@@ -579,9 +586,9 @@ namespace Diagrams
 
             this.AdjustEndPoints(g);
 
-            Brush whiteBrush = new SolidBrush(bkColor);
-            if (mode != DrawMode.Normal)
-                whiteBrush = Brushes.Red;
+            Brush whiteBrush = Brushes.Red;
+            if (mode == DrawMode.Normal)
+                whiteBrush = new SolidBrush(bkColor);
 
             // Draws from the last segment back to the first. Only the first segment drawn, the one
             // reaching the destination, keeps the end cap from GetLinePen; the rest get NoAnchor.
@@ -600,6 +607,9 @@ namespace Diagrams
                 RectangleF bds = ((IDrawable)this).BoundingBox(g);
                 g.DrawRectangle(Pens.Red, bds.X, bds.Y, bds.Width, bds.Height);
             }
+            aPen.Dispose();
+            if (mode == DrawMode.Normal)
+                whiteBrush.Dispose();
             g.EndContainer(containerState);
         }
 

@@ -80,6 +80,7 @@ namespace Diagrams
                 (mode == DrawMode.Normal ? Color.Black : Color.Red),
                 2.0f);
             g.DrawEllipse(p, bounds);
+            p.Dispose();
 
 
             if (mode == DrawMode.ShowGrips)

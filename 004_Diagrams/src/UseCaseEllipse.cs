@@ -70,6 +70,7 @@ namespace Diagrams
             g.FillEllipse(Brushes.White, r);
             Pen p = new Pen(mode == DrawMode.Normal ? Color.Black : Color.Red, 2.0f);
             g.DrawEllipse(p, r);
+            p.Dispose();
             SizeF size = GetTextSize(g);
             // The label starts 6 units below the ellipse's bottom edge, centred on location.X.
             RectangleF txtr = new RectangleF(location.X - size.Width / 2, location.Y + width / 3 + 6, size.Width, size.Height);

@@ -172,14 +172,15 @@ namespace Diagrams.ActivityDiagramming
 		public void PopulateDrawingList(bool resetLayout)
 			{
 			List<BranchMerge> branchMergeList = new List<BranchMerge>();			// Holds the start-end block references for each path.
-			// This Graphics is used only to measure bounding boxes while items are placed.
-			Graphics g = pbxDiagram.CreateGraphics();
 			drawingListModified = true;
 			// The list is replaced before the null check, so a null use case leaves an empty,
-			// editable diagram and not the previous one.
+			// editable diagram and not the previous one. The selection held items of the old list.
 			drawList = new List<IDrawable>();					// Always draw, even for an empty use case, so it can be edited.
+			selectedList.Clear();
 			if (currUseCase == null)							// Shouldn't happen, but just in case...
 				return;
+			// This Graphics is used only to measure bounding boxes while items are placed.
+			Graphics g = pbxDiagram.CreateGraphics();
 
 			// If the use case has parallel activities that can conclude, split the window into columns to show them.
 			DataLayer.Path primaryPath = currUseCase.PrimaryPath;
@@ -194,15 +195,15 @@ namespace Diagrams.ActivityDiagramming
 				List<IDrawable> pathDrawableList = new List<IDrawable>();
 				// A BranchMerge may already exist because an earlier column's step created it as a
 				// branch or merge target. In that case it is reused, so its decisions and
-				// drawables stay together.
+				// drawables stay together, and it gets this column's offset too.
 				BranchMerge bm = branchMergeList.Find(bmp => bmp.BranchPath.Equals(pth));
 				if (bm == null)
 					{
 					bm = new BranchMerge();
 					bm.BranchPath = pth;
-					bm.XOffset = xOffset;
 					branchMergeList.Add(bm);
 					}
+				bm.XOffset = xOffset;
 				// Begin tracking the set of drawing items generated for this path.
 				bm.PathDrawableList = pathDrawableList;
 
@@ -598,6 +599,7 @@ namespace Diagrams.ActivityDiagramming
 				// A path's own items are added after its connector flows, so they draw above them.
 				drawList.AddRange(p.PathDrawableList);
 				}
+			g.Dispose();
 			// Save the newly generated diagram.
 			if (resetLayout)
 				SaveDiagram();
@@ -670,6 +672,8 @@ namespace Diagrams.ActivityDiagramming
 				d.Draw(g, Color.White, DrawMode.Normal);
 			// Take the completed image.
 			bm.Save(diaFile, System.Drawing.Imaging.ImageFormat.Png);
+			g.Dispose();
+			bm.Dispose();
 			// Return the path and filename of the file.
 			return diaFile;
 			}
@@ -700,6 +704,7 @@ namespace Diagrams.ActivityDiagramming
 				for (int y = 0; y < pbxDiagram.Height; y += gridSpacing)
 					e.Graphics.DrawLine(gridColor, 0, y, pbxDiagram.Width, y);
 				}
+			gridColor.Dispose();
 			// Draw all in the current list of drawable items.
 			foreach (IDrawable d in drawList)
 				{
@@ -730,14 +735,15 @@ namespace Diagrams.ActivityDiagramming
 
 		public RectangleF GetDrawnRect()
 			{
-			// Calculate the total area drawn for figuring out the usable path canvas area.
-			Graphics g = pbxDiagram.CreateGraphics();
 			// An empty diagram reports a zero rectangle at the origin.
 			if (drawList.Count <= 0)
 				return new RectangleF(0, 0, 0, 0);
+			// Calculate the total area drawn for figuring out the usable path canvas area.
+			Graphics g = pbxDiagram.CreateGraphics();
 			RectangleF totalBounds = drawList[0].BoundingBox(g);
 			for (int i = 1; i < drawList.Count; i++)
 				totalBounds = RectangleF.Union(totalBounds, drawList[i].BoundingBox(g));
+			g.Dispose();
 			return totalBounds;
 			}		// End of GetDrawnRect method.
 
@@ -900,6 +906,7 @@ namespace Diagrams.ActivityDiagramming
 			insertBendToolStripMenuItem.Visible = false;
 			removeBendToolStripMenuItem.Visible = false;
 			// Search for where the menu was at.
+			Graphics g = pbxDiagram.CreateGraphics();
 			foreach (IDrawable d in drawList)
 				{
 				IConnector c = d as IConnector;
@@ -912,13 +919,14 @@ namespace Diagrams.ActivityDiagramming
 						removeBendToolStripMenuItem.Visible = true;
 						break;
 						}
-					if (c.HitTest(pbxDiagram.CreateGraphics(), loc))
+					if (c.HitTest(g, loc))
 						{
 						insertBendToolStripMenuItem.Visible = true;
 						break;
 						}
 					}
 				}
+			g.Dispose();
 			}		// End of ctxMenu_Opening method.
 
 		private void selectAllToolStripMenuItem_Click(object sender, EventArgs e)

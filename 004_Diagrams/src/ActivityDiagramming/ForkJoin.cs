@@ -93,7 +93,10 @@ namespace Diagrams.ActivityDiagramming
             System.Drawing.Drawing2D.CustomLineCap endcap = 
                 new System.Drawing.Drawing2D.CustomLineCap(null, gp2);
             endcap.StrokeJoin = System.Drawing.Drawing2D.LineJoin.Miter;
+            // The pen keeps its own copy of the cap, so the cap and its path are released here.
             p.CustomEndCap = endcap;
+            endcap.Dispose();
+            gp2.Dispose();
 
             p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
             return p;
@@ -200,6 +203,8 @@ namespace Diagrams.ActivityDiagramming
                 g.DrawRectangle(Pens.Red, r.X, r.Y, r.Width, r.Height);
             }
 
+            p.Dispose();
+            bkBrush.Dispose();
             g.EndContainer(container);
         }
 

@@ -386,11 +386,11 @@ namespace Diagrams.Class_Diagramming
             // graphical change don't take into account dynamic changes in the bounding box locations.
             AdjustEndPoints(g);
  
-            Brush cornerBrush = new SolidBrush(bkColor);
+            Brush cornerBrush = Brushes.Red;
             // In non-normal modes the corner squares are red. In normal mode they are filled with
             // the background colour, so they show only as gaps in crossing lines.
-            if (mode != DrawMode.Normal)
-                cornerBrush = Brushes.Red;
+            if (mode == DrawMode.Normal)
+                cornerBrush = new SolidBrush(bkColor);
             // The loop walks backwards, but the order only matters for overlap, since every
             // segment and inner corner is drawn once.
             for (int i = ends.Count - 2; i >= 0; i--)
@@ -409,6 +409,9 @@ namespace Diagrams.Class_Diagramming
                 RectangleF bb = BoundingBox(g);
                 g.DrawRectangle(Pens.Red, bb.X, bb.Y, bb.Width, bb.Height);
             }
+            p.Dispose();
+            if (mode == DrawMode.Normal)
+                cornerBrush.Dispose();
             g.EndContainer(gc);
         }
         #endregion

@@ -59,6 +59,8 @@ namespace Diagrams.Class_Diagramming
                 r.Y += r.Height;
             }
 
+            p.Dispose();
+            sf.Dispose();
             g.EndContainer(gc);
         }
 

@@ -162,6 +162,7 @@ namespace Diagrams.Class_Diagramming
         {
             this.drawingListModified = true;
             this.drawList = new List<IDrawable>();         // start with an empty drawing list
+            this.selectedList.Clear();                     // the selection held items of the old list
             if ((ClassList != null) && (ClassList.Count > 0))
             {
                 Graphics g = this.pbxDiagram.CreateGraphics();
@@ -286,6 +287,7 @@ namespace Diagrams.Class_Diagramming
 
                     this.assocList.Add(giconn);
                 }
+                g.Dispose();
             }
 
             // If resetting the layout, store the new one.
@@ -357,6 +359,8 @@ namespace Diagrams.Class_Diagramming
             }
 
             img.Save(filename, System.Drawing.Imaging.ImageFormat.Png);
+            g.Dispose();
+            img.Dispose();
             return filename;
         }
 
@@ -364,13 +368,13 @@ namespace Diagrams.Class_Diagramming
         /// <returns>Rectangle as a RectangleF</returns>
         public RectangleF GetDrawnRect()
         {
-            Graphics g = this.pbxDiagram.CreateGraphics();
-
             if (this.drawList.Count <= 0)
             {
                 // An empty drawing reports a zero rectangle at the origin.
                 return new RectangleF(0, 0, 0, 0);
             }
+
+            Graphics g = this.pbxDiagram.CreateGraphics();
 
             RectangleF bb = this.drawList[0].BoundingBox(g);
             for (int i = 1; i < this.drawList.Count; i++)
@@ -378,6 +382,7 @@ namespace Diagrams.Class_Diagramming
                 bb = RectangleF.Union(bb, this.drawList[i].BoundingBox(g));
             }
 
+            g.Dispose();
             return bb;
         }
 
@@ -417,6 +422,7 @@ namespace Diagrams.Class_Diagramming
                     g.DrawLine(gridColor, 0, y, this.pbxDiagram.Width, y);
                 }
             }
+            gridColor.Dispose();
 
             // Draw the drawingList
             foreach (IDrawable d in this.drawList)
@@ -702,6 +708,7 @@ namespace Diagrams.Class_Diagramming
             this.ctxMenuClickPosition = this.pbxDiagram.PointToClient(Control.MousePosition);
             insertBendToolStripMenuItem.Visible = false;
             removeBendToolStripMenuItem.Visible = false;
+            Graphics g = this.pbxDiagram.CreateGraphics();
             foreach (IDrawable d in this.drawList)
             {
                 IConnector c = d as IConnector;
@@ -715,13 +722,14 @@ namespace Diagrams.Class_Diagramming
                         removeBendToolStripMenuItem.Visible = true;
                         break;
                     }
-                    else if (c.HitTest(this.pbxDiagram.CreateGraphics(), testLocation))
+                    else if (c.HitTest(g, testLocation))
                     {
                         insertBendToolStripMenuItem.Visible = true;
                         break;
                     }
                 }
             }
+            g.Dispose();
         }
 
         private void selectAllToolStripMenuItem_Click(object sender, System.EventArgs e)

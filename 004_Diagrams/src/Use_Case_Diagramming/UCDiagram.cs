@@ -115,12 +115,14 @@ namespace Diagrams.Use_Case_Diagramming
 
         #region Populate diagram with data or layout it out.
         /// <summary>
-        /// The drawing list is rebuilt from scratch. With no package set, the list stays empty.
+        /// The drawing list is rebuilt from scratch, and the selection, which held items of the
+        /// old list, is cleared. With no package set, the list stays empty.
         /// </summary>
         public void PopulateDrawingList(bool resetLayout)
         {
             drawingListModified = true;
             drawList = new List<IDrawable>();
+            selectedList.Clear();
             if (currPackage == null)
             {
                 return;
@@ -261,7 +263,8 @@ namespace Diagrams.Use_Case_Diagramming
                                         // so extend and include detours never share a lane.
                                         ++incrNoRouteLine;
                                     }
-                                    (ext as Dependency).AutoSetTextLocation(pbxDiagram.CreateGraphics());
+                                    using (Graphics g = pbxDiagram.CreateGraphics())
+                                        (ext as Dependency).AutoSetTextLocation(g);
                                 }
                                 drawList.Add(ext);
                                 // The label block is added as its own drawable so it can be
@@ -314,7 +317,8 @@ namespace Diagrams.Use_Case_Diagramming
                                 include.Ends.Insert(2, new PointF(512F + incrNoRouteLine * ucDepSep, baseShape.Location.Y - incrNoRouteLine * ucYSep / 4F * ((il < iu) ? 1 : -1)));
                                 ++incrNoRouteLine;
                             }
-                            (include as Dependency).AutoSetTextLocation(pbxDiagram.CreateGraphics());
+                            using (Graphics g = pbxDiagram.CreateGraphics())
+                                (include as Dependency).AutoSetTextLocation(g);
                         }
                         drawList.Add(include);
                         if ((include as Dependency).TextBlock != null)
@@ -420,6 +424,7 @@ namespace Diagrams.Use_Case_Diagramming
                 }
                 bitmap.Save(fileName, ImageFormat.Png);
             }
+            bitmap.Dispose();
             return fileName;
         }
 
@@ -451,6 +456,7 @@ namespace Diagrams.Use_Case_Diagramming
                     e.Graphics.DrawLine(p, 0, i, pbxDiagram.Width, i);
                 }
             }
+            p.Dispose();
 
             foreach (IDrawable d in drawList)
             {
@@ -660,16 +666,17 @@ namespace Diagrams.Use_Case_Diagramming
 
         public RectangleF GetDrawnRect()
         {
-            Graphics g = pbxDiagram.CreateGraphics();
             if (drawList.Count <= 0)
             {
                 return new RectangleF(0F, 0F, 0F, 0F);
             }
+            Graphics g = pbxDiagram.CreateGraphics();
             RectangleF r = drawList[0].BoundingBox(g);
             for (int i = 1; i < drawList.Count; ++i)
             {
                 r = RectangleF.Union(r, drawList[i].BoundingBox(g));
             }
+            g.Dispose();
             return r;
         }
 
@@ -679,6 +686,7 @@ namespace Diagrams.Use_Case_Diagramming
 
             insertBendToolStripMenuItem.Visible = false;
             removeBendToolStripMenuItem.Visible = false;
+            Graphics g = pbxDiagram.CreateGraphics();
             foreach (IDrawable d in drawList)
             {
                 IConnector c = d as IConnector;
@@ -692,13 +700,14 @@ namespace Diagrams.Use_Case_Diagramming
                         removeBendToolStripMenuItem.Visible = true;
                         break;
                     }
-                    else if (c.HitTest(pbxDiagram.CreateGraphics(), p))
+                    else if (c.HitTest(g, p))
                     {
                         insertBendToolStripMenuItem.Visible = true;
                         break;
                     }
                 }
             }
+            g.Dispose();
         }
 
         private void removeBendToolStripMenuItem_Click(object sender, EventArgs e)
