@@ -119,6 +119,9 @@ namespace UCEditor.Tests
         public void DeletesRemoveChildren()
         {
             UCModel m = SampleModel.Build();
+            Path alt = new Paths(m).NewPath("Sell item", false);
+            alt.Delete();
+            Assert.Equal("", alt.ToString());
             new Packages(m).Find("Sales").Delete();
             Assert.Empty(new UseCases(m).All());
             Assert.Empty(m.DTSteps.Select(""));
@@ -205,6 +208,11 @@ namespace UCEditor.Tests
             Assert.Equal("Safe", nfrs.All()[0].Title);
             Assert.Equal(1, nfrs.All()[0].Number);
             Assert.Equal(new[] { "Safe", "Fast" }, nfrs.Select("", "Title DESC").Select(n => n.Title));
+            // A requirement made after a deletion in the middle takes a position of its own.
+            nfrs.Create("Small", "Fits a phone");
+            nfrs.All()[1].Delete();
+            nfrs.Create("Cheap", "Costs little");
+            Assert.Equal(3, nfrs.All().Select(n => n.AuxData).Distinct().Count());
         }
 
         [Fact]

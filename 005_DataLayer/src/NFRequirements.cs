@@ -109,10 +109,14 @@ namespace DataLayer
         public NFRequirement Create(string title, string description)
         {
             NFRequirement nfr = new NFRequirement(model.DTNFRequirements.AddDTNFRequirementsRow(title, description, ""));
-            // The new row is already counted, so with 5 rows in total the new one gets AuxData
-            // "004".
-            int index = All().Count;
-            nfr.AuxData = string.Format("{0:000}", index - 1);
+            // The new row's empty AuxData sorts first, so the last entry holds the highest position
+            // and the new one goes just past it: after "000" and "002" (a gap left by a deletion)
+            // it gets "003".
+            List<NFRequirement> all = All();
+            int last = -1;
+            if (all.Count > 1)
+                int.TryParse(all[all.Count - 1].AuxData, out last);
+            nfr.AuxData = string.Format("{0:000}", last + 1);
             return nfr;
         }
 

@@ -495,7 +495,9 @@ namespace DataLayer
         /// <returns>Use case name, with the precondition for an alternate path.</returns>
         public override string ToString()
         {
-            // Alternate paths show the precondition in brackets only when one is set.
+            // Alternate paths show the precondition in brackets only when one is set; a deleted
+            // path reads as empty, as its getters do.
+            if (RowInvalid()) return string.Empty;
             if (IsPrimary) return this.UseCase.Name + ": Primary path";
             else return this.UseCase.Name + ": Path" + (!string.IsNullOrEmpty(this.Precondition)?" ["+this.Precondition+"]":"");
         }
