@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace GlossaryControls {
@@ -47,30 +46,27 @@ namespace GlossaryControls {
     private void ApplyHighlighting() {
       if (GlossaryKeys != null) {
         ranges = MarkEntries(this.Text);
-        FontStyle fs = new FontStyle();
-        fs = LinkBold ? FontStyle.Bold : FontStyle.Regular;
+        FontStyle fs = LinkBold ? FontStyle.Bold : FontStyle.Regular;
         fs |= LinkUnderline ? FontStyle.Underline : FontStyle.Regular;
         // The font is not disposed: the box keeps using the font it is handed.
-        Font mf = new System.Drawing.Font(this.Font, fs);
-        {
-          int sel = this.SelectionStart;
-          int len = this.SelectionLength;
-          // Formatting is reset over the whole text first, so terms that no longer match lose
-          // their link style before the current matches are applied.
-          this.SelectAll();
-          this.SelectionFont = this.Font;
-          this.SelectionColor = this.ForeColor;
-          // ranges holds flat pairs of start then length, so the loop steps by two; an odd
-          // trailing entry is ignored.
-          for (int i = 0; i < ranges.Length - 1; i += 2) {
-            this.Select(ranges[i], ranges[i + 1]);
-            this.SelectionFont = mf;
-            this.SelectionColor = LinkColor;
-          }
-          // Restores the caret and selection that highlighting moved, so the user's selection
-          // survives each text change.
-          this.Select(sel, len);
+        Font linkFont = new Font(this.Font, fs);
+        int sel = this.SelectionStart;
+        int len = this.SelectionLength;
+        // Formatting is reset over the whole text first, so terms that no longer match lose
+        // their link style before the current matches are applied.
+        this.SelectAll();
+        this.SelectionFont = this.Font;
+        this.SelectionColor = this.ForeColor;
+        // ranges holds flat pairs of start then length, so the loop steps by two; an odd
+        // trailing entry is ignored.
+        for (int i = 0; i < ranges.Length - 1; i += 2) {
+          this.Select(ranges[i], ranges[i + 1]);
+          this.SelectionFont = linkFont;
+          this.SelectionColor = LinkColor;
         }
+        // Restores the caret and selection that highlighting moved, so the user's selection
+        // survives each text change.
+        this.Select(sel, len);
       }
     }
     private int[] MarkEntries(string markee) {
@@ -96,13 +92,13 @@ namespace GlossaryControls {
         if (char.ToLower(key[i]) != char.ToLower(data[idx + i])) return false;
       return true;
     }
-    private List<int> WordStarts(string mk) {
+    private List<int> WordStarts(string text) {
       List<int> res = new List<int>();
       // Index 0 counts as a word start only when the text opens with a letter or digit; callers
-      // pass non-empty text, since mk[0] throws on an empty string.
-      if (Char.IsLetterOrDigit(mk[0])) res.Add(0);
-      for (int i = 0; i < mk.Length - 1; i++)
-        if (!Char.IsLetterOrDigit(mk[i]) && Char.IsLetterOrDigit(mk[i + 1])) res.Add(i + 1);
+      // pass non-empty text, since text[0] throws on an empty string.
+      if (Char.IsLetterOrDigit(text[0])) res.Add(0);
+      for (int i = 0; i < text.Length - 1; i++)
+        if (!Char.IsLetterOrDigit(text[i]) && Char.IsLetterOrDigit(text[i + 1])) res.Add(i + 1);
       return res;
     }
     #endregion
@@ -165,7 +161,7 @@ namespace GlossaryControls {
         mnuGotoGlossaryEntry.Image = GlossaryControls.Properties.Resources.FindGlossaryEntry;
         mnuGotoGlossaryEntry.Tag = str;
       }
-      else if (!foundLinkedString && markLength > 0) {
+      else if (markLength > 0) {
         mnuGotoGlossaryEntry.Visible = true;
         mnuGotoGlossaryEntry.Text = "Add '" + str + "' to glossary";
         mnuGotoGlossaryEntry.Image = GlossaryControls.Properties.Resources.AddGlossaryEntry;

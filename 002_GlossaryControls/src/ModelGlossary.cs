@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 
 namespace GlossaryControls {
@@ -40,12 +39,12 @@ namespace GlossaryControls {
         if (char.ToLower(key[i]) != char.ToLower(data[idx + i])) return false;
       return true;
     }
-    private List<int> WordStarts(string mk) {
+    private List<int> WordStarts(string text) {
       List<int> res = new List<int>();
       // Only reached with non-empty text, so the first character can be read.
-      if (Char.IsLetterOrDigit(mk[0])) res.Add(0);
-      for (int i = 0; i < mk.Length - 1; i++)
-        if (!Char.IsLetterOrDigit(mk[i]) && Char.IsLetterOrDigit(mk[i + 1])) res.Add(i + 1);
+      if (Char.IsLetterOrDigit(text[0])) res.Add(0);
+      for (int i = 0; i < text.Length - 1; i++)
+        if (!Char.IsLetterOrDigit(text[i]) && Char.IsLetterOrDigit(text[i + 1])) res.Add(i + 1);
       return res;
     }
   }
