@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using UCModel = DataLayer.UCModel;
-using DTActors = DataLayer.UCModel.DTActorsDataTable;
 using DTActorsRow = DataLayer.UCModel.DTActorsRow;
-using System.Linq;
 
 namespace DataLayer {
   /// <summary>

@@ -1,10 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
-using UCModel = DataLayer.UCModel;
-using DTActors = DataLayer.UCModel.DTActorsDataTable;
-using DTActorsRow = DataLayer.UCModel.DTActorsRow;
 
 namespace DataLayer {
   /// <summary>

@@ -1,6 +1,4 @@
 using System.Data;
-using UCModel = DataLayer.UCModel;
-using DTAssociations = DataLayer.UCModel.DTAssociationDataTable;
 using DTAssociationRow = DataLayer.UCModel.DTAssociationRow;
 
 namespace DataLayer {

@@ -1,6 +1,4 @@
 using System.Data;
-using UCModel = DataLayer.UCModel;
-using DTAttributes = DataLayer.UCModel.DTAttributeDataTable;
 using DTAttributeRow = DataLayer.UCModel.DTAttributeRow;
 
 namespace DataLayer {

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using UCModel = DataLayer.UCModel;
 using DTClassOrTypeRow = DataLayer.UCModel.DTClassOrTypeRow;
 
 namespace DataLayer {
@@ -128,7 +126,7 @@ namespace DataLayer {
         // When changing the name, need to change at all the links. They are gathered by the old
         // name; the target list is read unfiltered so a self-association gets both ends renamed.
         var owned = Attributes;
-        var at = new ClassAttributes(Model).Select("ClassOrTypeName='" + Utility.QuoteEncode(row.Name) + "'");
+        var typed = new ClassAttributes(Model).Select("ClassOrTypeName='" + Utility.QuoteEncode(row.Name) + "'");
         var sources = SourceOfAssociations;
         var targets = new Associations(Model).Select("Target='" + Utility.QuoteEncode(row.Name) + "'", null);
         // The name must change before the links are written, because their setters accept only a
@@ -137,7 +135,7 @@ namespace DataLayer {
         foreach (ClassAttribute attr in owned) {
           attr.Class = value;
         }
-        foreach (ClassAttribute attr in at) {
+        foreach (ClassAttribute attr in typed) {
           attr.ClassOrTypeName = value;
         }
         foreach (Association src in sources) {
@@ -243,11 +241,11 @@ namespace DataLayer {
     public List<Association> Associations {
       get {
         if (RowInvalid()) return new List<Association>();
-        List<Association> as1 = SourceOfAssociations;
+        List<Association> result = SourceOfAssociations;
         // SourceOfAssociations returns a fresh list each time, so adding to it does not change the
         // model.
-        as1.AddRange(TargetOfAssociations);
-        return as1;
+        result.AddRange(TargetOfAssociations);
+        return result;
       }
     }
 

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using DTClassOrTypeRow = DataLayer.UCModel.DTClassOrTypeRow;
-using CT = DataLayer.UCModel.DTClassOrTypeDataTable;
-using UCModel = DataLayer.UCModel;
-using System.Linq;
 
 namespace DataLayer {
 

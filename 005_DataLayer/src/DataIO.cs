@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 using System.Text;
 using System.Xml;
-using ZIPcmp = System.IO.Compression;
+using System.IO.Compression;
 
 namespace DataLayer {
 
@@ -101,7 +101,7 @@ namespace DataLayer {
       }
       // Create the memory stream to hold the compressed model
       MemoryStream ms = new MemoryStream();
-      using (ZIPcmp.GZipStream zip = new ZIPcmp.GZipStream(ms, ZIPcmp.CompressionMode.Compress)) {
+      using (GZipStream zip = new GZipStream(ms, CompressionMode.Compress)) {
         // Save the selected node name followed by the data set containing the model
         using (BinaryWriter bw = new BinaryWriter(zip, Encoding.UTF8, true)) {
           // A flag comes first so that a null selection can be told apart from an empty string
@@ -133,7 +133,7 @@ namespace DataLayer {
     public static T PopModel<T>(out string selected, Stack<MemoryStream> stack) where T : DataSet, new() {
       if (CanUndo(stack)) {
         MemoryStream ms = stack.Pop();
-        using (ZIPcmp.GZipStream zip = new ZIPcmp.GZipStream(ms, ZIPcmp.CompressionMode.Decompress)) {
+        using (GZipStream zip = new GZipStream(ms, CompressionMode.Decompress)) {
           // Read the selected node name, then the data set
           using (BinaryReader br = new BinaryReader(zip, Encoding.UTF8, true)) {
             selected = br.ReadBoolean() ? br.ReadString() : null;
@@ -176,7 +176,7 @@ namespace DataLayer {
       }
       using (FileStream zfile=File.Create(zPath)) {
         // Now open a file for compression and write the model to it.
-        using (ZIPcmp.GZipStream zip = new ZIPcmp.GZipStream(zfile, ZIPcmp.CompressionMode.Compress)) {
+        using (GZipStream zip = new GZipStream(zfile, CompressionMode.Compress)) {
           // Only the data is written and no schema, as in the plain ".xml" path.
           model.WriteXml(zip);
           // Closing flushes the gzip footer before the file stream closes. The using block would
@@ -202,7 +202,7 @@ namespace DataLayer {
       T result = new T();
       using (FileStream zfile = File.OpenRead(zPath)) {
         // Now open the file for decompression and read the model from it.
-        using (ZIPcmp.GZipStream zip = new ZIPcmp.GZipStream(zfile, ZIPcmp.CompressionMode.Decompress)) {
+        using (GZipStream zip = new GZipStream(zfile, CompressionMode.Decompress)) {
           using (XmlReader reader = XmlReader.Create(zip, SafeReaderSettings())) {
             result.ReadXml(reader);
           }

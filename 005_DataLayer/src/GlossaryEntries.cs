@@ -143,9 +143,8 @@ namespace DataLayer
             // the same model never copies it.
             if (ge != null && ge.Model == model)
                 return ge;
-            GlossaryEntries gla = new GlossaryEntries(model);
             // A null entry passes the check above and fails here, since its Term is read.
-            GlossaryEntry te = gla.Find(ge.Term);
+            GlossaryEntry te = Find(ge.Term);
             // Only when the term is missing is a new row made; an existing term keeps its key and
             // just takes the incoming description.
             if (te == null)

@@ -1,6 +1,4 @@
 using System.Data;
-using UCModel = DataLayer.UCModel;
-using DTGlossary = DataLayer.UCModel.DTGlossaryDataTable;
 using DTGlossaryRow = DataLayer.UCModel.DTGlossaryRow;
 
 namespace DataLayer {

@@ -1,4 +1,3 @@
-using DataLayer;
 using System;
 using System.IO;
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 
@@ -41,8 +40,8 @@ namespace DataLayer
         /// </summary>
         public override bool Equals(object obj)
         {
-            NFRequirement file = obj as NFRequirement;
-            return file != null && file.ID == this.ID;
+            NFRequirement other = obj as NFRequirement;
+            return other != null && other.ID == this.ID;
         }
 
         public override int GetHashCode()
@@ -108,9 +107,9 @@ namespace DataLayer
         {
             get
             {
-                List<UseCase> ve = new List<UseCase>();
+                List<UseCase> ucl = new List<UseCase>();
                 if (RowInvalid())
-                    return ve;
+                    return ucl;
                 UseCases ucs = new UseCases(Model);
                 DataRow[] rows = Model.DTLinkNFRUseCase.Select("NFRID=" + this.ID);
                 foreach (DataRow dr in rows)
@@ -120,9 +119,9 @@ namespace DataLayer
                     string name = (dr as UCModel.DTLinkNFRUseCaseRow).UseCase;
                     UseCase uc = ucs.Find(name);
                     if (uc != null)
-                        ve.Add(uc);
+                        ucl.Add(uc);
                 }
-                return ve;
+                return ucl;
             }
         }
     }

@@ -32,14 +32,14 @@ namespace DataLayer
         /// <returns></returns>
         public List<NFRequirement> All(UseCase uc)
         {
-            List<NFRequirement> nl = null;
+            List<NFRequirement> nl;
             if (uc != null)
             {
                 nl = new List<NFRequirement>();
                 // The name is encoded the same way MakeLink stores it, so the filter matches; the
                 // result follows NFRID order.
-                DataRow[] nfrless = model.DTLinkNFRUseCase.Select("UseCase='" + Utility.QuoteEncode(uc.Name) + "'", "NFRID Asc");
-                foreach (DataRow dr in nfrless)
+                DataRow[] links = model.DTLinkNFRUseCase.Select("UseCase='" + Utility.QuoteEncode(uc.Name) + "'", "NFRID Asc");
+                foreach (DataRow dr in links)
                 {
                     int id = (dr as UCModel.DTLinkNFRUseCaseRow).NFRID;
                     NFRequirement nfr = Find(id);

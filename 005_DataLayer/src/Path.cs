@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Data;
 
 namespace DataLayer
@@ -663,8 +662,8 @@ namespace DataLayer
                 // The insertion index is taken after removal, so the path lands just above the
                 // target whichever side it came from.
                 paths.Remove(replacer);
-                int i1 = paths.IndexOf(replacee);
-                paths.Insert(i1, replacer);
+                int dropIndex = paths.IndexOf(replacee);
+                paths.Insert(dropIndex, replacer);
 
                 // Every alternate path is renumbered from "001" in list order. For four alternates
                 // this gives "001" to "004", overwriting whatever numbers they had. Setting
@@ -687,16 +686,16 @@ namespace DataLayer
         public Path NewPath(string uc, bool primary)
         {
             int nInd = 1;
-            DataLayer.UseCase ul = new UseCases(model).Find(uc);
-            if (ul != null)
+            DataLayer.UseCase useCase = new UseCases(model).Find(uc);
+            if (useCase != null)
             {
-                List<DataLayer.Path> ulp = ul.Paths;
+                List<DataLayer.Path> paths = useCase.Paths;
                 const int kMax = 10000;
                 // The first free "Alt path N" label from 1 upward is used. If all numbers below
                 // 10000 are taken, or the use case is not found, the label is "Alt path 1".
                 for (int npn = 1; npn < kMax; npn++)
                 {
-                    if (!ulp.Exists(delegate(Path p) { return p.ExtensionPoint == "Alt path " + npn; }))
+                    if (!paths.Exists(delegate(Path p) { return p.ExtensionPoint == "Alt path " + npn; }))
                     {
                         nInd = npn;
                         break;

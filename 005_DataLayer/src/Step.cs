@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Data;
 
 namespace DataLayer
@@ -97,9 +96,9 @@ namespace DataLayer
                 if (ps.Count == 0)
                         return row.Number.ToString();
                 int eind = 0;
-                foreach (Path ps1 in ps)
+                foreach (Path sibling in ps)
                 {
-                    if (ps1.ID == Path.ID)
+                    if (sibling.ID == Path.ID)
                     {
                         Step sprev = new Steps(Model).Find(Path.ExtStepID);
                         // The first sibling gets no letter, for example "3.2". The second gets
@@ -122,9 +121,9 @@ namespace DataLayer
                 if (string.IsNullOrEmpty(value)) return;
 
                 /* take last thing after the '.' and parse it as a number */
-                int i0 = value.LastIndexOf('.');
-                string vs = value.Substring(i0 + 1);
-                int vn = 0;
+                int dot = value.LastIndexOf('.');
+                string vs = value.Substring(dot + 1);
+                int vn;
                 if (!System.Int32.TryParse(vs, out vn))
                     return;
 
@@ -378,7 +377,7 @@ namespace DataLayer
     /// <summary>
     /// Collection of Steps from the model
     /// </summary>
-    public class  Steps: System.Collections.IComparer
+    public class Steps: System.Collections.IComparer
     {
         private UCModel model;
 
@@ -489,7 +488,7 @@ namespace DataLayer
         /// <returns>New step</returns>
         public Step Create(string num, string tp, string desc, int pathId)
         {
-            int ival = 0;
+            int ival;
             // An unparsable number becomes 0.
             System.Int32.TryParse(num, out ival );
             return new Step(model.DTSteps.AddDTStepsRow(ival, tp, desc, pathId, string.Empty));

@@ -45,7 +45,7 @@ namespace DataLayer
         {
             // Both lists always have the same length; index i pairs a proposed item with its
             // match, or with null.
-            List<T>[] dl = new List<T>[] { new List<T>(), new List<T>() }; ;
+            List<T>[] dl = new List<T>[] { new List<T>(), new List<T>() };
             foreach (T pt in proposed)
             {
                 // Matching uses each type's Equals, so for packages a pair means the same name.
@@ -101,7 +101,7 @@ namespace DataLayer
             {
                 foreach (T a in al)
                 {
-                    T b = bl.Find((T b2) => { T l = a; return l.Equals(b2); });
+                    T b = bl.Find(b2 => a.Equals(b2));
                     if (b == null)
                         return false;
                 }
@@ -234,7 +234,7 @@ namespace DataLayer
         /// <returns></returns>
         public List<DrawingPoint> Select(string where)
         {
-            return Select(where, (string)null);
+            return Select(where, null);
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace DataLayer
             List<DrawingPoint> set = SelectPointSet(nm, name, String.Empty);
             // Finds the single point whose source is the given name and whose destination is
             // empty; zero or several matches give null.
-            if (set.Count != 1) // This is the assumption - only one CameraPoint will ever exist with a given name
+            if (set.Count != 1) // This is the assumption - only one point will ever exist with a given name
                 return null;
             return set[0];
         }
@@ -561,14 +561,14 @@ namespace DataLayer
         {
             // The base name is used unchanged when it is free; otherwise "Package1", "Package2"
             // and so on are tried.
-            Package nm = Create(baseName, "");
-            if (nm != null)
-                return nm;
+            Package pkg = Create(baseName, "");
+            if (pkg != null)
+                return pkg;
             for (int count = 1; count < 1000000; ++count)
             {
-                nm = Create(baseName + count, "");
-                if (nm != null)
-                    return nm;
+                pkg = Create(baseName + count, "");
+                if (pkg != null)
+                    return pkg;
             }
             return null;
         }
