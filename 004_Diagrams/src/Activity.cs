@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Linq;
-using System.Windows.Forms;
 
 namespace Diagrams
 {
@@ -82,7 +80,7 @@ namespace Diagrams
             }
 
             var sf = new StringFormat() { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
-            var textRect = new RectangleF(rect.X + 5, rect.Y + 5, rect.Width - 10, rect.Height - 10);
+            var textRect = new RectangleF(rect.X + textBorder, rect.Y + textBorder, rect.Width - 2 * textBorder, rect.Height - 2 * textBorder);
             if (!string.IsNullOrEmpty(Step.Include))
                 textRect.Height -= 16;
             g.DrawString(Caption, activityFont, brush, textRect, sf);

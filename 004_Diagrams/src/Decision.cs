@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -145,15 +144,15 @@ namespace Diagrams
 
             // Corners run left, top, right, bottom. At center (50,50) they are (42,50), (50,44),
             // (58,50), (50,56).
-            PointF[] p2 = new PointF[] {
+            PointF[] diamond = new PointF[] {
                 new PointF(Location.X - HalfDiamondWidth, Location.Y),
                 new PointF(Location.X, Location.Y - HalfDiamondHeight),
                 new PointF(Location.X + HalfDiamondWidth, Location.Y),
                 new PointF(Location.X, Location.Y + HalfDiamondHeight) };
             // The fill goes first so the outline is drawn over it. Lines underneath are hidden
             // inside the diamond.
-            g.FillPolygon(Brushes.White, p2);
-            g.DrawPolygon(p, p2);
+            g.FillPolygon(Brushes.White, diamond);
+            g.DrawPolygon(p, diamond);
 
             if (mode == DrawMode.ShowGrips)
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using DataLayer;
@@ -21,7 +20,7 @@ namespace Diagrams
         /// Gap between the outer ring and the filled center. With radius 8, the center disc has
         /// radius 5.
         /// </summary>
-        private const float ringSeperation = 3.0f;
+        private const float ringSeparation = 3.0f;
 
         private PointF location;
         private string text;
@@ -104,9 +103,9 @@ namespace Diagrams
             Brush centerBrush = (mode == DrawMode.Normal ? Brushes.Black : Brushes.Red);
             // The inner disc is inset on every side, leaving a white ring before the outline.
             g.FillEllipse(centerBrush,
-                bounds.X + ringSeperation, bounds.Y + ringSeperation,
-                bounds.Width - 2.0f * ringSeperation,
-                bounds.Height - 2.0f * ringSeperation);
+                bounds.X + ringSeparation, bounds.Y + ringSeparation,
+                bounds.Width - 2.0f * ringSeparation,
+                bounds.Height - 2.0f * ringSeparation);
             Pen p =  new Pen(
                 (mode == DrawMode.Normal ? Color.Black : Color.Red),
                 2.0f);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using DataLayer;
 
 namespace Diagrams
 {
@@ -502,17 +500,17 @@ namespace Diagrams
             p.SetLineCap(LineCap.NoAnchor, LineCap.Custom, DashCap.Flat);
             // The outline has its tip at (0,0) and back corners at (±2,-4), with a notch at
             // (0,-2). The units are scaled by the pen width.
-            GraphicsPath gp2 = new GraphicsPath();
-            gp2.AddLine(new Point(0, 0), new Point(2, -4));
-            gp2.AddLine(new Point(2, -4), new Point(0, -2));
-            gp2.AddLine(new Point(0, -2), new Point(-2, -4));
-            gp2.AddLine(new Point(-2, -4), new Point(0, 0));
-            CustomLineCap endcap = new CustomLineCap(null, gp2);
+            GraphicsPath arrowPath = new GraphicsPath();
+            arrowPath.AddLine(new Point(0, 0), new Point(2, -4));
+            arrowPath.AddLine(new Point(2, -4), new Point(0, -2));
+            arrowPath.AddLine(new Point(0, -2), new Point(-2, -4));
+            arrowPath.AddLine(new Point(-2, -4), new Point(0, 0));
+            CustomLineCap endcap = new CustomLineCap(null, arrowPath);
             endcap.StrokeJoin = LineJoin.Miter;
             // The pen keeps its own copy of the cap, so the cap and its path are released here.
             p.CustomEndCap = endcap;
             endcap.Dispose();
-            gp2.Dispose();
+            arrowPath.Dispose();
 
             p.LineJoin = LineJoin.Round;
             return p;

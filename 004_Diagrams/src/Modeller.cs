@@ -80,12 +80,12 @@ namespace Diagrams
         private static int decodeHexDigit(char c)
         {
             if ('a' <= c && c <= 'f')
-                return (int)(c - 'a' + 10);
+                return c - 'a' + 10;
             if ('A' <= c && c <= 'F')
-                return (int)(c - 'A' + 10);
+                return c - 'A' + 10;
             if ('0' <= c && c <= '9')
-                return (int)(c - '0');
-            return (int)0;
+                return c - '0';
+            return 0;
         }
 
         static string hexChars = "0123456789ABCDEF";

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using DataLayer;
 using System.Drawing;
 using System.Drawing.Drawing2D;

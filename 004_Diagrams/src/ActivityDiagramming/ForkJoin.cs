@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -84,19 +83,19 @@ namespace Diagrams.ActivityDiagramming
             p.SetLineCap(System.Drawing.Drawing2D.LineCap.Round, 
                 System.Drawing.Drawing2D.LineCap.Custom,
                 System.Drawing.Drawing2D.DashCap.Flat);
-            System.Drawing.Drawing2D.GraphicsPath gp2 =
+            System.Drawing.Drawing2D.GraphicsPath arrowPath =
                 new System.Drawing.Drawing2D.GraphicsPath();
-            gp2.AddLine(new Point(0, 0), new Point(2, -4));
-            gp2.AddLine(new Point(2, -4), new Point(0, -2));
-            gp2.AddLine(new Point(0, -2), new Point(-2, -4));
-            gp2.AddLine(new Point(-2, -4), new Point(0, 0));
+            arrowPath.AddLine(new Point(0, 0), new Point(2, -4));
+            arrowPath.AddLine(new Point(2, -4), new Point(0, -2));
+            arrowPath.AddLine(new Point(0, -2), new Point(-2, -4));
+            arrowPath.AddLine(new Point(-2, -4), new Point(0, 0));
             System.Drawing.Drawing2D.CustomLineCap endcap = 
-                new System.Drawing.Drawing2D.CustomLineCap(null, gp2);
+                new System.Drawing.Drawing2D.CustomLineCap(null, arrowPath);
             endcap.StrokeJoin = System.Drawing.Drawing2D.LineJoin.Miter;
             // The pen keeps its own copy of the cap, so the cap and its path are released here.
             p.CustomEndCap = endcap;
             endcap.Dispose();
-            gp2.Dispose();
+            arrowPath.Dispose();
 
             p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
             return p;

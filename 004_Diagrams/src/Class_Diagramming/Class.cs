@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using DataLayer;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -39,7 +38,7 @@ namespace Diagrams.Class_Diagramming
             sf.LineAlignment = sf.Alignment = StringAlignment.Center;
             // The title band is twice the bold font's line height, truncated to whole pixels.
             // DrawFrame draws the dividing line at the same height.
-            RectangleF r = new RectangleF(bb.X, bb.Y, bb.Width, (float) ((int) (titleFont.GetHeight() * 2)));
+            RectangleF r = new RectangleF(bb.X, bb.Y, bb.Width, (int) (titleFont.GetHeight() * 2));
             g.DrawString(ClassOrType.Name, titleFont, b, r, sf);
             sf.Alignment = StringAlignment.Near;
             // Attributes start 4 pixels below the title band and are inset 4 pixels on each side.
@@ -48,7 +47,7 @@ namespace Diagrams.Class_Diagramming
             r.X += 4.0F;
             r.Width -= 8.0F;
             int delY = (int) memberFont.GetHeight() + 4;
-            r.Height = (float)delY;
+            r.Height = delY;
             string str;
             foreach (ClassAttribute a in ClassOrType.Attributes)
             {
@@ -72,7 +71,7 @@ namespace Diagrams.Class_Diagramming
             // This must match the title band height used in Draw and BoundingBox, or the divider
             // would cut through the title or the attributes.
             int y = (int) (r.Y + titleFont.GetHeight() * 2.0F);
-            g.DrawLine(p, r.X, (float) y, r.Right, (float) y);
+            g.DrawLine(p, r.X, y, r.Right, y);
         }
 
         // Make sure that after the change all synchronized objects are updated.

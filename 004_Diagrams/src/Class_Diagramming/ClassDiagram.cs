@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using DataLayer;
 
@@ -580,10 +578,10 @@ namespace Diagrams.Class_Diagramming
                 IDrawable clickDown = this.ItemAt(g, e.X, e.Y);
                 // A click on an already-selected item keeps the current selection, so the whole
                 // group is dragged together.
-                bool tainted = (clickDown != null) && (this.selectedList.Contains(clickDown));
+                bool alreadySelected = (clickDown != null) && (this.selectedList.Contains(clickDown));
                 // Only Shift alone counts as adding to the selection, so Shift with another
                 // modifier clears the selection like a plain click.
-                if (ModifierKeys != Keys.Shift && (!tainted))
+                if (ModifierKeys != Keys.Shift && (!alreadySelected))
                 {
                     foreach (IDrawable d in this.selectedList)
                     {
@@ -593,7 +591,7 @@ namespace Diagrams.Class_Diagramming
                 }
                 if (clickDown != null)
                 {
-                    if (!tainted)
+                    if (!alreadySelected)
                     {
                         this.selectedList.Add(clickDown);
                         clickDown.Draw(g, pbxDiagram.BackColor, DrawMode.Highlight);

@@ -504,7 +504,7 @@ namespace Diagrams.Use_Case_Diagramming
                 foreach (IDrawable d in selectedList)
                 {
                     IConnector c = d as IConnector;
-                    PointF p = new PointF((float)e.X, (float)e.Y);
+                    PointF p = new PointF(e.X, e.Y);
                     if (c != null)
                     {
 
@@ -632,7 +632,7 @@ namespace Diagrams.Use_Case_Diagramming
         {
             foreach (IDrawable d in drawList)
             {
-                if (d.HitTest(g, new PointF((float)x, (float)y)))
+                if (d.HitTest(g, new PointF(x, y)))
                 {
                     return d;
                 }
@@ -692,7 +692,7 @@ namespace Diagrams.Use_Case_Diagramming
                 IConnector c = d as IConnector;
                 if (c != null)
                 {
-                    PointF p = new PointF((float)ctxMenuClickPosition.X, (float)ctxMenuClickPosition.Y);
+                    PointF p = new PointF(ctxMenuClickPosition.X, ctxMenuClickPosition.Y);
                     // Grabbing a bend takes precedence over hitting the line, so only one of the
                     // two menu items is shown.
                     if ((c as UCAssociation).SelectedCorner(p) > 0)
@@ -717,7 +717,7 @@ namespace Diagrams.Use_Case_Diagramming
                 IConnector c = d as IConnector;
                 if (c != null)
                 {
-                    PointF p = new PointF((float)ctxMenuClickPosition.X, (float)ctxMenuClickPosition.Y);
+                    PointF p = new PointF(ctxMenuClickPosition.X, ctxMenuClickPosition.Y);
                     int it = (c as UCAssociation).SelectedCorner(p);
                     if (it > 0)
                     {
@@ -743,7 +743,7 @@ namespace Diagrams.Use_Case_Diagramming
                 IConnector c = d as IConnector;
                 if (c != null)
                 {
-                    PointF p = new PointF((float)ctxMenuClickPosition.X, (float)ctxMenuClickPosition.Y);
+                    PointF p = new PointF(ctxMenuClickPosition.X, ctxMenuClickPosition.Y);
                     // CloseLineIndex gives the segment that starts at Ends[it]. The new bend goes
                     // at its midpoint, between it and it + 1.
                     int it = (c as UCAssociation).CloseLineIndex(p);
