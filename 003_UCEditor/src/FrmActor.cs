@@ -1,9 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 using DataLayer;
-using GlossaryControls;
 
 namespace UCEditor
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 using DataLayer;
@@ -44,8 +43,8 @@ namespace UCEditor
         private void PopulateClassDropDown(ComboBox cb, List<ClassOrType> classList)
         {
             cb.Items.Clear();
-            foreach (ClassOrType coc in classList)
-                cb.Items.Add(coc.Name);
+            foreach (ClassOrType ct in classList)
+                cb.Items.Add(ct.Name);
         }
 
         /// <summary>

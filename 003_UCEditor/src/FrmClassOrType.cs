@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Forms;
 using DataLayer;
-using GlossaryControls;
 
 namespace UCEditor
 {
@@ -14,134 +12,16 @@ namespace UCEditor
         /// </summary>
         private static FrmClassOrType instance;
 
-        private LinkClickedEventHandler internalLeHandler;
+        public event LinkClickedEventHandler LinkClicked;
 
-        private EventHandler selAttrChanged;
-        private EventHandler selAssocChanged;
-        private EventHandler changing;
+        public event EventHandler SelAttrChanged;
+        public event EventHandler SelAssocChanged;
+        public event EventHandler Changing;
 
         private ClassAttribute currAttribute;
         private Association currAssociation;
 
         private ClassOrType classOrType;
-
-        /// <summary>
-        /// All four event accessors use the same lock-free loop. Read the delegate, build the
-        /// combined or removed delegate, then swap it in only if the field still holds the value
-        /// that was read. If another thread changed the field in between, the loop retries with the
-        /// new value.
-        /// </summary>
-        public event LinkClickedEventHandler LinkClicked
-        {
-            add
-            {
-                LinkClickedEventHandler handler = this.internalLeHandler;
-                LinkClickedEventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    LinkClickedEventHandler handler3 = (LinkClickedEventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<LinkClickedEventHandler>(ref this.internalLeHandler, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                LinkClickedEventHandler handler = this.internalLeHandler;
-                LinkClickedEventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    LinkClickedEventHandler handler3 = (LinkClickedEventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<LinkClickedEventHandler>(ref this.internalLeHandler, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler SelAttrChanged
-        {
-            add
-            {
-                EventHandler handler = this.selAttrChanged;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.selAttrChanged, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler handler = this.selAttrChanged;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.selAttrChanged, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler SelAssocChanged
-        {
-            add
-            {
-                EventHandler handler = this.selAssocChanged;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.selAssocChanged, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler handler = this.selAssocChanged;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.selAssocChanged, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler Changing
-        {
-            add
-            {
-                EventHandler handler = this.changing;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.changing, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler handler = this.changing;
-                EventHandler handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.changing, handler3, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
 
         /// <summary>
         /// Returns the shared panel and subscribes any non-null handlers. Every call adds them
@@ -172,7 +52,7 @@ namespace UCEditor
         /// </summary>
         public void SetAttributeChangedHandler(EventHandler attrChanged)
         {
-            if (selAttrChanged == null)
+            if (SelAttrChanged == null)
             {
                 this.SelAttrChanged += attrChanged;
             }
@@ -183,7 +63,7 @@ namespace UCEditor
         /// </summary>
         public void SetAssocChangedHandler(EventHandler assocChanged)
         {
-            if (selAssocChanged == null)
+            if (SelAssocChanged == null)
             {
                 this.SelAssocChanged += assocChanged;
             }
@@ -274,9 +154,9 @@ namespace UCEditor
                 // Without a class/type flip, which raises Changing itself, a new name or
                 // description raises it here, once, before anything is written.
                 bool edited = classOrType.Name != txtClassOrTypeName.Text || classOrType.Description != txtDescription.Text;
-                if (classOrType.IsClass == this.rbClass.Checked && this.changing != null && edited)
+                if (classOrType.IsClass == this.rbClass.Checked && this.Changing != null && edited)
                 {
-                    this.changing(this, EventArgs.Empty);
+                    this.Changing(this, EventArgs.Empty);
                 }
 
                 if (classOrType.IsClass != this.rbClass.Checked)
@@ -299,9 +179,9 @@ namespace UCEditor
 
                             // Changing is raised before anything is deleted or altered, so
                             // listeners see the element in its old state.
-                            if (this.changing != null)
+                            if (this.Changing != null)
                             {
-                                this.changing(this, EventArgs.Empty);
+                                this.Changing(this, EventArgs.Empty);
                             }
 
                             // Each item is deleted through its own Delete first, and only then is
@@ -313,9 +193,9 @@ namespace UCEditor
 
                             attributes.Clear();
 
-                            foreach (Association ass in associations)
+                            foreach (Association assoc in associations)
                             {
-                                ass.Delete();
+                                assoc.Delete();
                             }
 
                             associations.Clear();
@@ -323,17 +203,17 @@ namespace UCEditor
                         else
                         {
                             // A class with nothing to delete converts without asking.
-                            if (this.changing != null)
+                            if (this.Changing != null)
                             {
-                                this.changing(this, EventArgs.Empty);
+                                this.Changing(this, EventArgs.Empty);
                             }
                         }
                     }
                     else
                     {
-                        if (this.changing != null)
+                        if (this.Changing != null)
                         {
-                            this.changing(this, EventArgs.Empty);
+                            this.Changing(this, EventArgs.Empty);
                         }
                     }
 
@@ -427,9 +307,9 @@ namespace UCEditor
         /// </summary>
         private void txtDescription_LinkClicked(object sender, LinkClickedEventArgs e)
         {
-            if (internalLeHandler != null)
+            if (LinkClicked != null)
             {
-                internalLeHandler(sender, e);
+                LinkClicked(sender, e);
             }
         }
 
@@ -441,9 +321,9 @@ namespace UCEditor
                 // The selection is remembered even when no handler is subscribed, so CurrAttribute
                 // stays readable.
                 currAttribute = this.dgvAttributes.Rows[e.RowIndex].DataBoundItem as ClassAttribute;
-                if (selAttrChanged != null && currAttribute != null)
+                if (SelAttrChanged != null && currAttribute != null)
                 {
-                    selAttrChanged(this, EventArgs.Empty);
+                    SelAttrChanged(this, EventArgs.Empty);
                 }
             }
         }
@@ -464,9 +344,9 @@ namespace UCEditor
                 // The selection is remembered even when no handler is subscribed, so
                 // CurrAssociation stays readable.
                 currAssociation = this.dgvAssociations.Rows[e.RowIndex].DataBoundItem as Association;
-                if (selAssocChanged != null && currAssociation != null)
+                if (SelAssocChanged != null && currAssociation != null)
                 {
-                    selAssocChanged(this, EventArgs.Empty);
+                    SelAssocChanged(this, EventArgs.Empty);
                 }
             }
         }

@@ -95,7 +95,7 @@ namespace UCEditor
                 // the state from before this click, so false means the box is being ticked.
                 int key = (int)dgvNFRequirements.Rows[e.RowIndex].Cells[1].Value;
                 bool isLinked = (bool)dgvNFRequirements.Rows[e.RowIndex].Cells[0].Value;
-                if (isLinked == false)
+                if (!isLinked)
                 {
                     new DataLayer.NFRequirements(useCase.Model).MakeLink(useCase.Name, key);
                 }
@@ -137,7 +137,7 @@ namespace UCEditor
                 for (int i = 0; i < dgvNFRequirements.Rows.Count; i++)
                 {
                     bool isLinked = (bool)dgvNFRequirements.Rows[i].Cells[0].Value;
-                    if (isLinked == true)
+                    if (isLinked)
                     {
                         keys.Add((int)dgvNFRequirements.Rows[i].Cells[1].Value);
                     }

@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.ComponentModel;
 using System.Windows.Forms;
 using DataLayer;
 
@@ -227,11 +225,9 @@ namespace UCEditor
             }
         }
 
-        public event 
-            LinkClickedEventHandler LinkClicked;
+        public event LinkClickedEventHandler LinkClicked;
 
-        public event
-            EventHandler Changing;
+        public event EventHandler Changing;
 
         private void txtExtPt_LinkClicked(object sender, LinkClickedEventArgs e)
         {

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Data;
-using System.Linq;
 using System.Windows.Forms;
-using Diagrams;
-using GlossaryControls;
 using DataLayer;
 
 namespace UCEditor
@@ -223,10 +218,10 @@ namespace UCEditor
                 Changing(this, EventArgs.Empty);
             }
 
-            List<Step> qs = Path.Steps;
+            List<Step> pathSteps = Path.Steps;
             // With no steps on the path the new step is numbered 1; otherwise it takes the
             // selected step's number, which places it before that step as the Insert tooltip says.
-            if (qs.Count == 0)
+            if (pathSteps.Count == 0)
             {
                 new Steps(path.Model).NewStep(1, Path.ID);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing;
-using Diagrams;
 using DataLayer;
 
 namespace UCEditor {
@@ -347,12 +346,12 @@ namespace UCEditor {
             // Assumes the file name ends in a three-letter extension; "model.htm" becomes
             // "model.css", but "model.html" would become "model.hcss".
             String styleSheet = this.file.Substring(0, this.file.Length - 3) + "css";
-            System.IO.StreamWriter str2 = new System.IO.StreamWriter(styleSheet);
-            str2.Write(HTMLStyleFactory.StyleSheetString());
-            str2.Close();
+            System.IO.StreamWriter styleWriter = new System.IO.StreamWriter(styleSheet);
+            styleWriter.Write(HTMLStyleFactory.StyleSheetString());
+            styleWriter.Close();
 
-            System.IO.StreamWriter str1 = new System.IO.StreamWriter(this.file);
-            str1.Write("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">\r\n" +
+            System.IO.StreamWriter pageWriter = new System.IO.StreamWriter(this.file);
+            pageWriter.Write("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">\r\n" +
                         "<html xmlns=\"http://www.w3.org/1999/xhtml\">\r\n<head><title>Use case model</title>\r\n" +
                         "<link href=\"" + System.IO.Path.GetFileName(styleSheet) + "\" rel=\"stylesheet\" type=\"text/css\" />\r\n" +
                         "</head>\r\n<body>\r\n");
@@ -379,12 +378,12 @@ namespace UCEditor {
                         }
                     }
 
-                    str1.Write(o.ToString());
+                    pageWriter.Write(o.ToString());
                 }
 
-                str1.Write("</body></html>");
+                pageWriter.Write("</body></html>");
             } finally {
-                str1.Close();
+                pageWriter.Close();
             }
         } // Save()
         public void Close() {

@@ -1,4 +1,3 @@
-using iTextSharp.text;
 namespace UCEditor
 {
     /// <summary>
@@ -64,7 +63,7 @@ namespace UCEditor
             {
                 fontFamily = iTextSharp.text.Font.COURIER;
             }
-            font = new iTextSharp.text.Font(fontFamily, (float)Size, style);
+            font = new iTextSharp.text.Font(fontFamily, Size, style);
             // The colour is set on the font itself so text drawn with it uses the style's RGB
             // value.
             font.Color = RenderStyle.IntToColor(Color);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Drawing.Imaging;
 using System;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
@@ -265,7 +264,7 @@ namespace UCEditor
             currPara = new Paragraph();
 
             iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(path);
-            float ratio = (float)size.Height / (float)size.Width;
+            float ratio = (float)size.Height / size.Width;
             img.Alignment = PdfPCell.ALIGN_CENTER;
 
             /* fit snug in img space */
@@ -277,7 +276,7 @@ namespace UCEditor
                 }
                 else
                 {
-                    float sideInches = MaxImgHeight * ((float)size.Height / (float)MaxBmpHeight);
+                    float sideInches = MaxImgHeight * ((float)size.Height / MaxBmpHeight);
                     img.ScaleToFit(sideInches * 72f, sideInches * 72f);
                 }
             }
@@ -289,7 +288,7 @@ namespace UCEditor
                 }
                 else
                 {
-                    float sideInches = MaxImgWidth * ((float)size.Width / (float)MaxBmpWidth);
+                    float sideInches = MaxImgWidth * ((float)size.Width / MaxBmpWidth);
                     img.ScaleToFit(sideInches * 72f, sideInches * 72f);
                 }
             }

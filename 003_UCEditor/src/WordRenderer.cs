@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
@@ -228,7 +227,7 @@ namespace UCEditor
 
             // The longer side is scaled like the PDF: in proportion to the largest bitmap, at
             // most 6.5 inches.
-            float ratio = (float)size.Height / (float)size.Width;
+            float ratio = (float)size.Height / size.Width;
             float sideInches = ratio > 1
                 ? MaxImgHeight * Math.Min(1f, (float)size.Height / MaxBmpHeight)
                 : MaxImgWidth * Math.Min(1f, (float)size.Width / MaxBmpWidth);
