@@ -44,8 +44,8 @@ namespace Diagrams.Class_Diagramming
             // Attributes start 4 pixels below the title band and are inset 4 pixels on each side.
             // Each row is the member font height plus 4.
             r.Y = r.Bottom + 4.0F;
-            r.X += 4.0F;
-            r.Width -= 8.0F;
+            r.X += textBorder;
+            r.Width -= 2 * textBorder;
             int delY = (int) memberFont.GetHeight() + 4;
             r.Height = delY;
             string str;
@@ -99,7 +99,7 @@ namespace Diagrams.Class_Diagramming
                 if (size.Width > ds.Width)
                     ds.Width = size.Width;
             }
-            ds.Width += 8;
+            ds.Width += 2 * textBorder;
             // Location is the centre, so the box extends half its size in each direction.
             return new RectangleF(Location.X - ds.Width / 2.0F, Location.Y - ds.Height/2.0F, ds.Width,ds.Height);
         }
