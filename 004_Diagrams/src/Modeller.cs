@@ -268,7 +268,7 @@ namespace Diagrams
 
         public bool HitTest(Graphics g, PointF p)
         {
-            return ((IDrawable)this).BoundingBox(g).Contains(p);
+            return BoundingBox(g).Contains(p);
         }
 
         public object Tag
@@ -586,9 +586,9 @@ namespace Diagrams
 
             this.AdjustEndPoints(g);
 
-            Brush whiteBrush = Brushes.Red;
+            Brush cornerBrush = Brushes.Red;
             if (mode == DrawMode.Normal)
-                whiteBrush = new SolidBrush(bkColor);
+                cornerBrush = new SolidBrush(bkColor);
 
             // Draws from the last segment back to the first. Only the first segment drawn, the one
             // reaching the destination, keeps the end cap from GetLinePen; the rest get NoAnchor.
@@ -598,7 +598,7 @@ namespace Diagrams
                 // Interior bends get an 8×8 square, the grip that SelectedCorner hits within ±4
                 // px.
                 if (end > 0)
-                    g.FillRectangle(whiteBrush, new RectangleF(this.ends[end].X - 4, this.ends[end].Y - 4, 8, 8));
+                    g.FillRectangle(cornerBrush, new RectangleF(this.ends[end].X - 4, this.ends[end].Y - 4, 8, 8));
                 g.DrawLine(aPen, this.ends[end].X, this.ends[end].Y, this.ends[end + 1].X, this.ends[end + 1].Y);
                 aPen.EndCap = LineCap.NoAnchor;
             }
@@ -609,7 +609,7 @@ namespace Diagrams
             }
             aPen.Dispose();
             if (mode == DrawMode.Normal)
-                whiteBrush.Dispose();
+                cornerBrush.Dispose();
             g.EndContainer(containerState);
         }
 
