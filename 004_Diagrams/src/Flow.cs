@@ -194,13 +194,13 @@ namespace Diagrams
             // Near-flat lines center the label over the midpoint. Other lines keep it to the
             // right, or to the left for negative slopes.
             float slope = bbox.Height / bbox.Width;
-            float abs = Math.Abs(slope);
-            if (abs < 0.25f)
+            float slopeMag = Math.Abs(slope);
+            if (slopeMag < 0.25f)
             {
                 // Top of text above the center of the line; no need to move
                 // the location horizontally
                 m.X -= s.Width / 2;
-                m.Y -= s.Width / 2 * abs + 2;
+                m.Y -= s.Width / 2 * slopeMag + 2;
             }
             else if (slope < 0.0f)
             {
@@ -274,7 +274,7 @@ namespace Diagrams
 
             if (mode == DrawMode.ShowGrips)
             {
-                RectangleF r = ((IDrawable)this).BoundingBox(g);
+                RectangleF r = BoundingBox(g);
                 g.DrawRectangle(Pens.Red, r.X, r.Y, r.Width, r.Height);
             }
 
@@ -380,17 +380,17 @@ namespace Diagrams
              * to the mouse being inside a gap and give a huge error value
              * for points outside the segment's bounds
              */
-            float ysum = end.Y - start.Y;
+            float dy = end.Y - start.Y;
             // The code divides along the larger axis so that steep and flat segments both get a
             // stable fit. The fit is the offset, along the other axis, from the line to the point.
-            float xsum = end.X - start.X;
+            float dx = end.X - start.X;
             float fit;
 
-            if (Math.Abs(ysum) > Math.Abs(xsum))
+            if (Math.Abs(dy) > Math.Abs(dx))
             {
                 // Example: for a segment from (0,0) to (4,20), the point (3,10) has a fit of 2-3 =
                 // -1, which counts as within 3.
-                fit = start.X + ((pt.Y - start.Y) / ysum) * xsum;
+                fit = start.X + ((pt.Y - start.Y) / dy) * dx;
                 fit -= pt.X;
                 // The range check runs in both directions because segments may point either way.
                 if ( start.Y <= pt.Y && pt.Y <= end.Y &&
@@ -407,7 +407,7 @@ namespace Diagrams
             }
             else
             {
-                fit = start.Y + ((pt.X - start.X) / xsum) * ysum;
+                fit = start.Y + ((pt.X - start.X) / dx) * dy;
                 fit -= pt.Y;
                 if (start.X <= pt.X && pt.X <= end.X &&
                      fit > -mouseDist && fit < mouseDist)

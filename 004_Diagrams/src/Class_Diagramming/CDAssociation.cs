@@ -207,19 +207,19 @@ namespace Diagrams.Class_Diagramming
                 return;
             float dy = front.Y - rear.Y;
             float dx = front.X - rear.X;
-            // StPost means the segment is steeper than 45 degrees, so the arrow points North or
+            // steep means the segment is steeper than 45 degrees, so the arrow points North or
             // South rather than East or West.
-            bool StPost = Math.Abs(dy) > Math.Abs(dx);
+            bool steep = Math.Abs(dy) > Math.Abs(dx);
             // The arrow sits above when the segment is steep and points up, or shallow and points
-            // down. For example, dy=10 and dx=2 give StPost true and ArrowAbove false.
-            tb.ArrowAbove = ! ((dy >= 0) == StPost);
+            // down. For example, dy=10 and dx=2 give steep true and ArrowAbove false.
+            tb.ArrowAbove = ! ((dy >= 0) == steep);
             if (dy >= 0 && dx >= 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.Down : ArrowDirection.Right;
+                tb.ArrowDirection = steep ? ArrowDirection.Down : ArrowDirection.Right;
             }
             else if (dy >= 0 && dx < 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.Down : ArrowDirection.Left;
+                tb.ArrowDirection = steep ? ArrowDirection.Down : ArrowDirection.Left;
                 // A horizontal segment pointing west would otherwise get ArrowAbove true from the
                 // rule above. This forces it below, matching the eastward case.
                 if (dy == 0)
@@ -227,11 +227,11 @@ namespace Diagrams.Class_Diagramming
             }
             else if (dy < 0 && dx < 0)
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.Up : ArrowDirection.Left;
+                tb.ArrowDirection = steep ? ArrowDirection.Up : ArrowDirection.Left;
             }
             else
             {
-                tb.ArrowDirection = StPost ? ArrowDirection.Up : ArrowDirection.Right;
+                tb.ArrowDirection = steep ? ArrowDirection.Up : ArrowDirection.Right;
             }
             RectangleF bb = tb.BoundingBox(g);
             tb.Location = ComputeTextBoxLocation(rear, front, new SizeF(bb.Width, bb.Height), textBorder, tb.ArrowAbove);
@@ -244,10 +244,10 @@ namespace Diagrams.Class_Diagramming
             AdjustEndPoints(g);
             // These must be computed after AdjustEndPoints, because the side test uses the
             // endpoints already clipped to the boxes.
-            bool SrcTargetSide = IntersectsAtSide(g, ends[0], Source);
-            bool DestTargetSide = IntersectsAtSide(g, ends[ends.Count - 1], Destination);
-            SetEndTextLocation(g, SrcLabel, ends[0], ends[1], SrcTargetSide);
-            SetEndTextLocation(g, TgtLabel, ends[ends.Count - 1], ends[ends.Count - 2], DestTargetSide);
+            bool srcTargetSide = IntersectsAtSide(g, ends[0], Source);
+            bool destTargetSide = IntersectsAtSide(g, ends[ends.Count - 1], Destination);
+            SetEndTextLocation(g, SrcLabel, ends[0], ends[1], srcTargetSide);
+            SetEndTextLocation(g, TgtLabel, ends[ends.Count - 1], ends[ends.Count - 2], destTargetSide);
             // The middle segment is used. With 2 points this is ends[0] to ends[1]; with 4 points
             // it is ends[1] to ends[2]. The reverse label uses the same segment in the opposite
             // direction, so its arrow and offset are flipped.
@@ -481,14 +481,14 @@ namespace Diagrams.Class_Diagramming
             //are two cases: When the segment is more "vertical" than horizontal, we solve for
             //the x-value on the line with the y-value of the point. Otherwise, we reverse this
             //process.
-            float deltaX = end.Y - start.Y;
-            float deltaY = end.X - start.X;
+            float deltaY = end.Y - start.Y;
+            float deltaX = end.X - start.X;
             float dist;
-            if (Math.Abs(deltaX) > Math.Abs(deltaY))
+            if (Math.Abs(deltaY) > Math.Abs(deltaX))
             {
                 // dist is the horizontal gap between the point and the line at the point's Y, not
                 // the perpendicular distance. It is accepted when strictly within mouseDist.
-                dist = start.X + (pt.Y - start.Y) / deltaX * deltaY;
+                dist = start.X + (pt.Y - start.Y) / deltaY * deltaX;
                 dist -= pt.X;
                 // The range check accepts either direction of the segment. For a zero-length
                 // segment both deltas are 0, and the division produces NaN, so the point never
@@ -500,7 +500,7 @@ namespace Diagrams.Class_Diagramming
                 else
                     return false;
             }
-            dist = start.Y + (pt.X - start.X) / deltaY * deltaX;
+            dist = start.Y + (pt.X - start.X) / deltaX * deltaY;
             dist -= pt.Y;
             if (start.X <= pt.X && pt.X <= end.X && dist > -mouseDist && dist < mouseDist)
                 return true;
