@@ -425,7 +425,7 @@ namespace Diagrams.ActivityDiagramming
 						pathStepItems.Insert(0, f);
 						}
 					// Add the path step items to the path drawing list.
-					pathStepItems.ToList().ForEach(i => pathDrawableList.Add(i));
+					pathDrawableList.AddRange(pathStepItems);
 					// Track that the last drawable isn't the first drawable block of the next step chain.
 					previousItem = pathStepItems[pathStepItems.Count - 1];
 					// Leave a space beneath the step stuff for the next step.
@@ -445,9 +445,7 @@ namespace Diagrams.ActivityDiagramming
 							blob.Location = dp.Location;
 						}
 					// Add the blob to the path drawing list.
-					List<IDrawable> cappingItems = new List<IDrawable>();
-					cappingItems.Add(blob);
-					cappingItems.ToList().ForEach(i => pathDrawableList.Add(i));
+					pathDrawableList.Add(blob);
 					// Move the y offset lower so the next path will not overlap it.
 					yOffset = blob.Location.Y + 8 + 8;
 					}
@@ -693,7 +691,7 @@ namespace Diagrams.ActivityDiagramming
 				}
 			pbxDiagram.BackColor = BackColor;
 			// Draw the set of grid lines.
-			Pen gridColor = new Pen(Color.FromArgb(64/2, Color.Black));
+			Pen gridColor = new Pen(Color.FromArgb(32, Color.Black));
 			// The grid is drawn only when the spacing is above 1. A spacing of 0 would never
 			// advance the loops, and a spacing of 1 would fill the canvas.
 			if (gridSpacing > 1)
@@ -782,51 +780,51 @@ namespace Diagrams.ActivityDiagramming
 					if (c != null)
 						{
 						// First look for user operations on corners.
-						int wasAt = (c as Flow).SelectedCorner(where);
+						int cornerNum = (c as Flow).SelectedCorner(where);
 						// SelectedCorner returns a bend index above 0 when the mouse is on a bend.
 						// Bends are dragged only on flows that are already selected.
-						if (wasAt > 0)
+						if (cornerNum > 0)
 							{
 							// Make the points for allowed drag range of this point.
-							Point sx = Point.Empty;
+							Point prevPoint = Point.Empty;
 							// The previous neighbour of bend 1 is the source item. Otherwise it is
 							// the bend before this one.
-							if (wasAt == 1)
+							if (cornerNum == 1)
 								{
-								sx.X = (int)c.Source.Location.X;
-								sx.Y = (int)c.Source.Location.Y;
+								prevPoint.X = (int)c.Source.Location.X;
+								prevPoint.Y = (int)c.Source.Location.Y;
 								}
 							else
 								{
-								sx.X = (int)c.Ends[wasAt - 1].X;
-								sx.Y = (int)c.Ends[wasAt - 1].Y;
+								prevPoint.X = (int)c.Ends[cornerNum - 1].X;
+								prevPoint.Y = (int)c.Ends[cornerNum - 1].Y;
 								}
-							Point dx = Point.Empty;
+							Point nextPoint = Point.Empty;
 							// The next neighbour of the last inner bend, at Count - 2, is the
 							// destination item.
-							if (wasAt == c.Ends.Count - 2)
+							if (cornerNum == c.Ends.Count - 2)
 								{
-								dx.X = (int)c.Destination.Location.X;
-								dx.Y = (int)c.Destination.Location.Y;
+								nextPoint.X = (int)c.Destination.Location.X;
+								nextPoint.Y = (int)c.Destination.Location.Y;
 								}
 							else
 								{
-								dx.X = (int)c.Ends[wasAt + 1].X;
-								dx.Y = (int)c.Ends[wasAt + 1].Y;
+								nextPoint.X = (int)c.Ends[cornerNum + 1].X;
+								nextPoint.Y = (int)c.Ends[cornerNum + 1].Y;
 								}
-							Point[] pauseFrames = new Point[2];
-							pauseFrames[0] = sx;
-							pauseFrames[1] = dx;
+							Point[] neighbours = new Point[2];
+							neighbours[0] = prevPoint;
+							neighbours[1] = nextPoint;
 							RectTracker rt = new RectTracker(pbxDiagram, gridSpacing);
-							Rectangle newSize = rt.TrackLines((int)c.Ends[wasAt].X, (int)c.Ends[wasAt].Y, pauseFrames);
+							Rectangle offs = rt.TrackLines((int)c.Ends[cornerNum].X, (int)c.Ends[cornerNum].Y, neighbours);
 							// Use the rectangle to define a new position for the percentage point, but round to the nearest grid.
-							PointF newLoc = RectTracker.GridRound(new PointF(c.Ends[wasAt].X + newSize.Width, c.Ends[wasAt].Y + newSize.Height), gridSpacing);
+							PointF newLoc = RectTracker.GridRound(new PointF(c.Ends[cornerNum].X + offs.Width, c.Ends[cornerNum].Y + offs.Height), gridSpacing);
 							// Changing is raised only when the snapped bend actually moves.
-							if (c.Ends[wasAt].X != newLoc.X || c.Ends[wasAt].Y != newLoc.Y)
+							if (c.Ends[cornerNum].X != newLoc.X || c.Ends[cornerNum].Y != newLoc.Y)
 								{
 								if (Changing != null)
 									Changing(this, new EventArgs());
-								(c as Flow).Ends[wasAt] = newLoc;
+								(c as Flow).Ends[cornerNum] = newLoc;
 								}
 							pbxDiagram.Invalidate();
 							SaveDiagram();

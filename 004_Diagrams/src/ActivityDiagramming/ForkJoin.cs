@@ -114,28 +114,28 @@ namespace Diagrams.ActivityDiagramming
             Pen p = GetLinePen(g, mode);
 
             // The bar is filled solid, in black normally and red when highlighted.
-            Brush bkBrush = new SolidBrush((mode == DrawMode.Normal ? Color.Black : Color.Red));
+            Brush barBrush = new SolidBrush((mode == DrawMode.Normal ? Color.Black : Color.Red));
 
             // The bar starts at the top edge and is 24 wide and 4 tall. At (100,100) it spans Y 88
             // to 92.
-            PointF[] sb = new PointF[] {
+            PointF[] bar = new PointF[] {
                 new PointF(Location.X - HalfWidth, Location.Y - HalfHeight),
                 new PointF(Location.X + HalfWidth, Location.Y - HalfHeight),
                 new PointF(Location.X + HalfWidth, Location.Y - HalfHeight + BarHeight),
                 new PointF(Location.X - HalfWidth, Location.Y - HalfHeight + BarHeight) };
 
-            for (int i = 0; i < sb.Length; i++)
+            for (int i = 0; i < bar.Length; i++)
             {
                 if (!Fork)
                 {
                     // Joins move the bar down by 2*12-4 = 20, into the bottom 4px. At (100,100)
                     // that is Y 108 to 112.
-                    sb[i].Y += HalfHeight + HalfHeight - BarHeight;
+                    bar[i].Y += HalfHeight + HalfHeight - BarHeight;
                 }
             }
 
 
-            g.FillPolygon(bkBrush, sb);
+            g.FillPolygon(barBrush, bar);
 
             // Forks draw two small lines from under the bar. One goes out to the side corner,
             // chosen by Sinister, and one goes down to the bottom center.
@@ -146,23 +146,23 @@ namespace Diagrams.ActivityDiagramming
                 if (Sinister)
                 {
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[0].X + 4, sb[3].Y), 
-                        new PointF(sb[0].X + 4, Location.Y), 
-                        new PointF(sb[0].X, Location.Y) });
+                        new PointF(bar[0].X + 4, bar[3].Y), 
+                        new PointF(bar[0].X + 4, Location.Y), 
+                        new PointF(bar[0].X, Location.Y) });
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[1].X - 4, sb[3].Y), 
-                        new PointF(sb[1].X - 4, Location.Y + 4),
+                        new PointF(bar[1].X - 4, bar[3].Y), 
+                        new PointF(bar[1].X - 4, Location.Y + 4),
                         new PointF(Location.X, Location.Y + HalfHeight) });
                 }
                 else
                 {
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[1].X - 4, sb[3].Y), 
-                        new PointF(sb[1].X - 4, Location.Y), 
-                        new PointF(sb[1].X, Location.Y) });
+                        new PointF(bar[1].X - 4, bar[3].Y), 
+                        new PointF(bar[1].X - 4, Location.Y), 
+                        new PointF(bar[1].X, Location.Y) });
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[0].X + 4, sb[3].Y), 
-                        new PointF(sb[0].X + 4, Location.Y + 4),
+                        new PointF(bar[0].X + 4, bar[3].Y), 
+                        new PointF(bar[0].X + 4, Location.Y + 4),
                         new PointF(Location.X, Location.Y + HalfHeight) });
                 }
             }
@@ -173,24 +173,24 @@ namespace Diagrams.ActivityDiagramming
                 if (Sinister)
                 {
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[0].X, Location.Y), 
-                        new PointF(sb[0].X + 4, Location.Y), 
-                        new PointF(sb[0].X + 4, sb[0].Y) });
+                        new PointF(bar[0].X, Location.Y), 
+                        new PointF(bar[0].X + 4, Location.Y), 
+                        new PointF(bar[0].X + 4, bar[0].Y) });
                     g.DrawLines(p, new PointF[] {
                         new PointF(Location.X, Location.Y - HalfHeight),
-                        new PointF(sb[1].X - 4, Location.Y - 4), 
-                        new PointF(sb[1].X - 4, sb[1].Y) });
+                        new PointF(bar[1].X - 4, Location.Y - 4), 
+                        new PointF(bar[1].X - 4, bar[1].Y) });
                 }
                 else
                 {
                     g.DrawLines(p, new PointF[] {
-                        new PointF(sb[1].X, Location.Y), 
-                        new PointF(sb[1].X - 4, Location.Y), 
-                        new PointF(sb[1].X - 4, sb[1].Y) });
+                        new PointF(bar[1].X, Location.Y), 
+                        new PointF(bar[1].X - 4, Location.Y), 
+                        new PointF(bar[1].X - 4, bar[1].Y) });
                     g.DrawLines(p, new PointF[] {
                         new PointF(Location.X, Location.Y - HalfHeight),
-                        new PointF(sb[0].X + 4, Location.Y - 4), 
-                        new PointF(sb[0].X + 4, sb[0].Y) });
+                        new PointF(bar[0].X + 4, Location.Y - 4), 
+                        new PointF(bar[0].X + 4, bar[0].Y) });
                 }
             }
             
@@ -203,7 +203,7 @@ namespace Diagrams.ActivityDiagramming
             }
 
             p.Dispose();
-            bkBrush.Dispose();
+            barBrush.Dispose();
             g.EndContainer(container);
         }
 

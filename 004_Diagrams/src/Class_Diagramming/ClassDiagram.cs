@@ -170,7 +170,7 @@ namespace Diagrams.Class_Diagramming
 
                 // Draw Classes
 
-                var ctx =
+                var classes =
                     from c in ClassList
                     where c.IsClass
                     select c;
@@ -179,19 +179,19 @@ namespace Diagrams.Class_Diagramming
                 // near-square grid. For example, 10 classes give round(3.16) = 3 columns, and
                 // class 4 lands at (144 + 1*224, 144 + 1*224) = (368, 368). With no classes the
                 // loop body never runs, so the modulo by zero is never reached.
-                int numClasses = (int)Math.Round(Math.Sqrt(ctx.Count()));
+                int numClasses = (int)Math.Round(Math.Sqrt(classes.Count()));
                 int ctr = 0;
 
                 List<DataLayer.Association> assocs = new List<Association>();
-                foreach (ClassOrType type in ctx)
+                foreach (ClassOrType ct in classes)
                 {
-                    assocs.AddRange(type.SourceOfAssociations);
+                    assocs.AddRange(ct.SourceOfAssociations);
 
                     float xloc = 144.0f + (ctr % numClasses) * columnSep;
                     float yloc = 144.0f + (ctr / numClasses) * rowSep;
 
-                    Class gi = new Class(RectTracker.GridRound(new PointF(xloc, yloc), this.GridSpacing), type);
-                    gilist.Add(type.Name, gi);
+                    Class gi = new Class(RectTracker.GridRound(new PointF(xloc, yloc), this.GridSpacing), ct);
+                    gilist.Add(ct.Name, gi);
                     if (!resetLayout)
                     {
                         // Attempt to load saved location 
@@ -258,22 +258,22 @@ namespace Diagrams.Class_Diagramming
                     if (!resetLayout)
                     {
                         // Load saved label locations.
-                        DrawingPoint dpoint = dp.Find(@"R\" + @"F\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
+                        DrawingPoint dpoint = dp.Find(@"R\F\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
                         if (dpoint != null)
                         {
                             giconn.FwdLabel.Location = dpoint.Location;
                         }
-                        dpoint = dp.Find(@"R\" + @"R\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
+                        dpoint = dp.Find(@"R\R\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
                         if (dpoint != null)
                         {
                             giconn.RevLabel.Location = dpoint.Location;
                         }
-                        dpoint = dp.Find(@"R\" + @"S\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
+                        dpoint = dp.Find(@"R\S\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
                         if (dpoint != null)
                         {
                             giconn.SrcLabel.Location = dpoint.Location;
                         }
-                        dpoint = dp.Find(@"R\" + @"T\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
+                        dpoint = dp.Find(@"R\T\" + giconn.Text, giconn.Source.Text, giconn.Destination.Text, 0);
                         if (dpoint != null)
                         {
                             giconn.TgtLabel.Location = dpoint.Location;
@@ -511,47 +511,47 @@ namespace Diagrams.Class_Diagramming
                     // Examine this IDrawable: if it's not an IConnector, continue to the next one
                     if (conn == null) { continue; }
 
-                    PointF PTe = new PointF(e.X, e.Y);
+                    PointF clickPoint = new PointF(e.X, e.Y);
                     // A positive result is the index in Ends of the bend under the pointer; zero
                     // or less means no bend was hit.
-                    int cornerNum = ((CDAssociation)conn).SelectedCorner(PTe);
+                    int cornerNum = ((CDAssociation)conn).SelectedCorner(clickPoint);
 
                     // Not positive means not a corner
                     if (cornerNum <= 0) { continue; }
 
                     // positive: handle corner-drag
-                    Point PM1 = Point.Empty; // P-1
+                    Point prevPoint = Point.Empty;
                     // Bend 1's previous neighbour is the source class and the last bend's next
                     // neighbour is the destination class, so the rubber-band lines stay attached
                     // to the classes.
                     if (cornerNum == 1) // first corner, use source
                     {
-                        PM1.X = (int)conn.Source.Location.X;
-                        PM1.Y = (int)conn.Source.Location.Y;
+                        prevPoint.X = (int)conn.Source.Location.X;
+                        prevPoint.Y = (int)conn.Source.Location.Y;
                     }
                     else // select the previous corner from the Ends
                     {
-                        PM1.X = (int)conn.Ends[cornerNum - 1].X;
-                        PM1.Y = (int)conn.Ends[cornerNum - 1].Y;
+                        prevPoint.X = (int)conn.Ends[cornerNum - 1].X;
+                        prevPoint.Y = (int)conn.Ends[cornerNum - 1].Y;
                     }
-                    Point PP1 = Point.Empty; // P+1
+                    Point nextPoint = Point.Empty;
                     // Ends.Count - 2 is the last bend, because the final entry is the destination
                     // anchor.
                     if (cornerNum == conn.Ends.Count - 2) // last corner, use destination
                     {
-                        PP1.X = (int)conn.Destination.Location.X;
-                        PP1.Y = (int)conn.Destination.Location.Y;
+                        nextPoint.X = (int)conn.Destination.Location.X;
+                        nextPoint.Y = (int)conn.Destination.Location.Y;
                     }
                     else // select the next corner from the Ends
                     {
-                        PP1.X = (int)conn.Ends[cornerNum + 1].X;
-                        PP1.Y = (int)conn.Ends[cornerNum + 1].Y;
+                        nextPoint.X = (int)conn.Ends[cornerNum + 1].X;
+                        nextPoint.Y = (int)conn.Ends[cornerNum + 1].Y;
                     }
-                    Point[] adjPs = new Point[2];
-                    adjPs[0] = PM1;
-                    adjPs[1] = PP1;
+                    Point[] neighbours = new Point[2];
+                    neighbours[0] = prevPoint;
+                    neighbours[1] = nextPoint;
                     RectTracker tracker = new RectTracker(this.pbxDiagram, gridSpacing);
-                    Rectangle diff = tracker.TrackLines((int)conn.Ends[cornerNum].X, (int)conn.Ends[cornerNum].Y, adjPs);
+                    Rectangle diff = tracker.TrackLines((int)conn.Ends[cornerNum].X, (int)conn.Ends[cornerNum].Y, neighbours);
 
                     // Save this corner motion.
                     PointF newEnd = RectTracker.GridRound(new PointF(conn.Ends[cornerNum].X + diff.Width, conn.Ends[cornerNum].Y + diff.Height), this.gridSpacing);

@@ -355,10 +355,10 @@ namespace Diagrams.Use_Case_Diagramming
         {
             foreach (IDrawable dd in idList)
             {
-                ActorShape dn = dd as ActorShape;
-                if (dn != null && dn.Actor.Equals(a))
+                ActorShape shape = dd as ActorShape;
+                if (shape != null && shape.Actor.Equals(a))
                 {
-                    return dn;
+                    return shape;
                 }
             }
             return null;
@@ -510,52 +510,52 @@ namespace Diagrams.Use_Case_Diagramming
 
                         // SelectedCorner returns the index of the grabbed bend in Ends. 0 or below
                         // means none, so the end points themselves can't be dragged here.
-                        int it = (c as UCAssociation).SelectedCorner(p);
-                        if (it > 0)
+                        int cornerNum = (c as UCAssociation).SelectedCorner(p);
+                        if (cornerNum > 0)
                         {
                             // Found a selected connector with a selected edit box
                             // Trap and deal with it here.
-                            Point pSwitch = Point.Empty;
+                            Point prevPoint = Point.Empty;
                             // The neighbours are the points before and after the bend, giving the
                             // two rubber-band segments shown during tracking. The first and last
                             // neighbours use the shapes' locations.
-                            if (it == 1)
+                            if (cornerNum == 1)
                             {
-                                pSwitch.X = (int)c.Source.Location.X;
-                                pSwitch.Y = (int)c.Source.Location.Y;
+                                prevPoint.X = (int)c.Source.Location.X;
+                                prevPoint.Y = (int)c.Source.Location.Y;
                             }
                             else
                             {
-                                pSwitch.X = (int)c.Ends[it - 1].X;
-                                pSwitch.Y = (int)c.Ends[it - 1].Y;
+                                prevPoint.X = (int)c.Ends[cornerNum - 1].X;
+                                prevPoint.Y = (int)c.Ends[cornerNum - 1].Y;
                             }
 
-                            Point pSwitch1 = Point.Empty;
-                            if (it == c.Ends.Count - 2)
+                            Point nextPoint = Point.Empty;
+                            if (cornerNum == c.Ends.Count - 2)
                             {
-                                pSwitch1.X = (int)c.Destination.Location.X;
-                                pSwitch1.Y = (int)c.Destination.Location.Y;
+                                nextPoint.X = (int)c.Destination.Location.X;
+                                nextPoint.Y = (int)c.Destination.Location.Y;
                             }
                             else
                             {
-                                pSwitch1.X = (int)c.Ends[it + 1].X;
-                                pSwitch1.Y = (int)c.Ends[it + 1].Y;
+                                nextPoint.X = (int)c.Ends[cornerNum + 1].X;
+                                nextPoint.Y = (int)c.Ends[cornerNum + 1].Y;
                             }
-                            Point[] pa = new Point[2];
-                            pa[0] = pSwitch;
-                            pa[1] = pSwitch1;
+                            Point[] neighbours = new Point[2];
+                            neighbours[0] = prevPoint;
+                            neighbours[1] = nextPoint;
 
                             RectTracker rt = new RectTracker(pbxDiagram, gridSpacing);
-                            Rectangle offs = rt.TrackLines((int)c.Ends[it].X, (int)c.Ends[it].Y, pa);
+                            Rectangle offs = rt.TrackLines((int)c.Ends[cornerNum].X, (int)c.Ends[cornerNum].Y, neighbours);
 
-                            PointF newPoint = RectTracker.GridRound(new PointF(c.Ends[it].X + offs.Width, c.Ends[it].Y + offs.Height), gridSpacing);
-                            if (newPoint.X != c.Ends[it].X || newPoint.Y != c.Ends[it].Y)
+                            PointF newPoint = RectTracker.GridRound(new PointF(c.Ends[cornerNum].X + offs.Width, c.Ends[cornerNum].Y + offs.Height), gridSpacing);
+                            if (newPoint.X != c.Ends[cornerNum].X || newPoint.Y != c.Ends[cornerNum].Y)
                             {
                                 if (Changing != null)
                                 {
                                     Changing(this, EventArgs.Empty);
                                 }
-                                c.Ends[it] = newPoint;
+                                c.Ends[cornerNum] = newPoint;
                             }
                             pbxDiagram.Invalidate();
                             SaveDiagram();
@@ -718,14 +718,14 @@ namespace Diagrams.Use_Case_Diagramming
                 if (c != null)
                 {
                     PointF p = new PointF(ctxMenuClickPosition.X, ctxMenuClickPosition.Y);
-                    int it = (c as UCAssociation).SelectedCorner(p);
-                    if (it > 0)
+                    int cornerNum = (c as UCAssociation).SelectedCorner(p);
+                    if (cornerNum > 0)
                     {
                         if (Changing != null)
                         {
                             Changing(this, EventArgs.Empty);
                         }
-                        c.Ends.RemoveAt(it);
+                        c.Ends.RemoveAt(cornerNum);
                         // The stored click point is moved far off-canvas so a second menu action
                         // can't reuse the old point.
                         ctxMenuClickPosition = new Point(-1000, -1000);
@@ -744,19 +744,19 @@ namespace Diagrams.Use_Case_Diagramming
                 if (c != null)
                 {
                     PointF p = new PointF(ctxMenuClickPosition.X, ctxMenuClickPosition.Y);
-                    // CloseLineIndex gives the segment that starts at Ends[it]. The new bend goes
-                    // at its midpoint, between it and it + 1.
-                    int it = (c as UCAssociation).CloseLineIndex(p);
-                    if (it >= 0)
+                    // CloseLineIndex gives the segment that starts at Ends[index]. The new bend goes
+                    // at its midpoint, between index and index + 1.
+                    int index = (c as UCAssociation).CloseLineIndex(p);
+                    if (index >= 0)
                     {
-                        PointF middle = c.Ends[it + 1];
-                        middle.X = (middle.X + c.Ends[it].X) / 2.0F;
-                        middle.Y = (c.Ends[it + 1].Y + c.Ends[it].Y) / 2.0F;
+                        PointF middle = c.Ends[index + 1];
+                        middle.X = (middle.X + c.Ends[index].X) / 2.0F;
+                        middle.Y = (c.Ends[index + 1].Y + c.Ends[index].Y) / 2.0F;
                         if (Changing != null)
                         {
                             Changing(this, EventArgs.Empty);
                         }
-                        c.Ends.Insert(it + 1, middle);
+                        c.Ends.Insert(index + 1, middle);
                         ctxMenuClickPosition = new Point(-1000, -1000);
                         pbxDiagram.Invalidate();
                         break;
