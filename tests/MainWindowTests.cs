@@ -300,7 +300,7 @@ namespace UCEditor.Tests
         public void NFRequirementPanelRetitlesTheRequirement()
         {
             w.SelectItem(new NFRequirements(M).All()[0]);
-            Edit("txtTerm", "Quick");
+            Edit("txtTitle", "Quick");
             Assert.Equal("Quick", new NFRequirements(M).All()[0].Title);
             Assert.Equal("Quick", w.SelectedNode.Text);
         }

@@ -142,7 +142,7 @@ namespace UCEditor
             if (assoc != null)
             {
                 source = cbxSourceClass.Items.IndexOf(assoc.SourceName);
-                target = cbxSourceClass.Items.IndexOf(assoc.TargetName);
+                target = cbxTargetClass.Items.IndexOf(assoc.TargetName);
             }
             cbxSourceClass.SelectedIndex = source;
             cbxTargetClass.SelectedIndex = target;

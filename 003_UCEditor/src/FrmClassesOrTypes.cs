@@ -17,7 +17,7 @@ namespace UCEditor
         /// Returns one shared panel for the whole process; the constructor stays public, so other
         /// instances can still exist beside it.
         /// </summary>
-        public static FrmClassesOrTypes Instance(EventHandler actChanged, EventHandler changing)
+        public static FrmClassesOrTypes Instance(EventHandler classesChanged, EventHandler changing)
         {
             if (instance == null)
                 instance = new FrmClassesOrTypes();
@@ -25,8 +25,8 @@ namespace UCEditor
             // leave the first pair wired and never add duplicates to the grid or the diagram.
             if (instance.ClassesChanged == null)
             {
-                instance.ClassesChanged += actChanged;
-                instance.classDiagram1.ClassesChanged += actChanged;
+                instance.ClassesChanged += classesChanged;
+                instance.classDiagram1.ClassesChanged += classesChanged;
             }
             if (instance.Changing == null)
             {

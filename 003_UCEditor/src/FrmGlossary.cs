@@ -82,9 +82,9 @@ namespace UCEditor
                 ge.Description = txtDescription.Text;
                 ge.Term = txtTerm.Text;
             }
-            catch (ArgumentException are)
+            catch (ArgumentException ae)
             {
-                MessageBox.Show(this, are.Message, "Glossary entry already defined", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, ae.Message, "Glossary entry already defined", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // The box goes back to the stored term after a rejected rename.
                 txtTerm.Text = ge.Term;
             }

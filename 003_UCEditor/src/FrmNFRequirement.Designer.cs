@@ -38,7 +38,7 @@ namespace UCEditor
             this.components = new System.ComponentModel.Container();
             this.txtDescription = new GlossaryControls.LinkedTextBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.txtTerm = new System.Windows.Forms.TextBox();
+            this.txtTitle = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.ttNFRequirements = new System.Windows.Forms.ToolTip(this.components);
             this.SuspendLayout();
@@ -70,16 +70,16 @@ namespace UCEditor
             this.label1.TabIndex = 1;
             this.label1.Text = "Description of non-functional requirement:";
             // 
-            // txtTerm
+            // txtTitle
             // 
-            this.txtTerm.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.txtTitle.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtTerm.Location = new System.Drawing.Point(91, 13);
-            this.txtTerm.Name = "txtTerm";
-            this.txtTerm.Size = new System.Drawing.Size(188, 20);
-            this.txtTerm.TabIndex = 2;
-            this.ttNFRequirements.SetToolTip(this.txtTerm, "Provide a brief mnemonic or title for\r\nthis non-functional requirement here.");
-            this.txtTerm.Leave += new System.EventHandler(this.txtTerm_Leave);
+            this.txtTitle.Location = new System.Drawing.Point(91, 13);
+            this.txtTitle.Name = "txtTitle";
+            this.txtTitle.Size = new System.Drawing.Size(188, 20);
+            this.txtTitle.TabIndex = 2;
+            this.ttNFRequirements.SetToolTip(this.txtTitle, "Provide a brief mnemonic or title for\r\nthis non-functional requirement here.");
+            this.txtTitle.Leave += new System.EventHandler(this.txtTitle_Leave);
             // 
             // label2
             // 
@@ -100,7 +100,7 @@ namespace UCEditor
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.label2);
-            this.Controls.Add(this.txtTerm);
+            this.Controls.Add(this.txtTitle);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.txtDescription);
             this.Name = "FrmNFRequirement";
@@ -114,7 +114,7 @@ namespace UCEditor
 
         private LinkedTextBox txtDescription;
         private Label label1;
-        private TextBox txtTerm;
+        private TextBox txtTitle;
         private Label label2;
         private ToolTip ttNFRequirements;
     }

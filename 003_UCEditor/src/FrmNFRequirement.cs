@@ -50,7 +50,7 @@ namespace UCEditor
                 nfRequirement = value;
                 if (nfRequirement != null)
                 {
-                    txtTerm.Text = nfRequirement.Title;
+                    txtTitle.Text = nfRequirement.Title;
                     // The glossary keys are set before the text, so the description is assigned
                     // once this model's glossary is in place.
                     txtDescription.GlossaryKeys = new DataLayer.GlossaryEntries(nfRequirement.Model);
@@ -59,7 +59,7 @@ namespace UCEditor
                 else
                 {
                     txtDescription.Text = string.Empty;
-                    txtTerm.Text = string.Empty;
+                    txtTitle.Text = string.Empty;
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace UCEditor
             // Both fields are copied, so leaving either box also commits any pending edit in the
             // other.
             nfRequirement.Description = txtDescription.Text;
-            nfRequirement.Title = txtTerm.Text;
+            nfRequirement.Title = txtTitle.Text;
             DataLayer.UCModels.Notify(nfRequirement);
         }
 
@@ -100,9 +100,9 @@ namespace UCEditor
             }
         }
 
-        private void txtTerm_Leave(object sender, EventArgs e)
+        private void txtTitle_Leave(object sender, EventArgs e)
         {
-            if (nfRequirement != null && nfRequirement.Title != this.txtTerm.Text)
+            if (nfRequirement != null && nfRequirement.Title != this.txtTitle.Text)
             {
                 ApplyChange();
             }

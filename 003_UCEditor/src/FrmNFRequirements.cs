@@ -72,7 +72,7 @@ namespace UCEditor
             {
                 dgvNFRequirements.DataSource = new DataLayer.NFRequirements(model).All();
             }
-            else if (useCase != null && !ShowChecks)
+            else if (!ShowChecks)
             {
                 dgvNFRequirements.DataSource = useCase.NFRequirements;
             }

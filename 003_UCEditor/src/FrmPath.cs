@@ -76,7 +76,7 @@ namespace UCEditor
                 pth = value;
                 if (pth != null)
                 {
-                    string e = pth.UseCase.Extends;
+                    string extends = pth.UseCase.Extends;
                     SetPathTypeMessage();
                     txtExtPt.GlossaryKeys = new GlossaryEntries(pth.Model);
                     // An extension point beginning "Alt path " is shown as a prompt instead, and
@@ -91,7 +91,7 @@ namespace UCEditor
                     }
                     // The extension point can be edited on alternative paths, or on a primary path
                     // only when its use case extends another.
-                    txtExtPt.Enabled = !pth.IsPrimary || !string.IsNullOrEmpty(e);
+                    txtExtPt.Enabled = !pth.IsPrimary || !string.IsNullOrEmpty(extends);
                     
                     txtCasual.GlossaryKeys = txtExtPt.GlossaryKeys;
                     txtCasual.Text = pth.CasualDescription;
@@ -112,13 +112,13 @@ namespace UCEditor
                     txtRemergePt.Text = pth.MergePoint;
                     lblExtends.Visible = pth.IsPrimary;
                     txtExtends.Visible = pth.IsPrimary;
-                    if (string.IsNullOrEmpty(e))
+                    if (string.IsNullOrEmpty(extends))
                     {
                         txtExtends.Text = "(none)";
                     }
                     else
                     {
-                        txtExtends.Text = e;
+                        txtExtends.Text = extends;
                     }
                     chkForkJoin.Checked = pth.Parallel;
                 }

@@ -183,11 +183,11 @@ namespace UCEditor
             // When the branch combo is enabled but still on its "(None selected)" entry (index 0),
             // append, insert, delete and include stay disabled, so steps can only be edited once
             // an extension step is chosen or the combo is disabled.
-            bool hasStep = cbxExtStep.Enabled && cbxExtStep.SelectedIndex == 0;
-            btnAppend.Enabled = !hasStep;
-            btnInclude.Enabled = !hasStep;
-            btnInsert.Enabled = !hasStep;
-            btnDelete.Enabled = !hasStep;
+            bool noExtStepChosen = cbxExtStep.Enabled && cbxExtStep.SelectedIndex == 0;
+            btnAppend.Enabled = !noExtStepChosen;
+            btnInclude.Enabled = !noExtStepChosen;
+            btnInsert.Enabled = !noExtStepChosen;
+            btnDelete.Enabled = !noExtStepChosen;
         }
 
         private void btnAppend_Click(object sender, EventArgs e)
@@ -246,10 +246,10 @@ namespace UCEditor
             if (step == null) return;
 
             // Check extension path
-            List<Path> qpath = new Paths(path.Model).Select("ExtStepID=" + step.ID, null);
+            List<Path> paths = new Paths(path.Model).Select("ExtStepID=" + step.ID, null);
             // Deletion is refused while any path branches from this step, so no path is left with
             // an ExtStepID pointing at a removed step.
-            if (qpath != null && qpath.Count > 0)
+            if (paths != null && paths.Count > 0)
             {
                 MessageBox.Show(this, "This step has an alternative path that extends\r\n" +
                     "from it. Please alter that path's extension point if\r\nyou wish to delete this step.", "Step has an alternative path", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -257,8 +257,8 @@ namespace UCEditor
             }
 
             // Check merge point
-            qpath = new Paths(path.Model).Select("MrgStepID=" + step.ID, null);
-            if (qpath != null && qpath.Count > 0)
+            paths = new Paths(path.Model).Select("MrgStepID=" + step.ID, null);
+            if (paths != null && paths.Count > 0)
             {
                 MessageBox.Show(this, "This step has an alternative path that merges\r\nat it. Please alter that path's merge point if\r\nyou wish to delete this step.", "Step has an alternative path", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;

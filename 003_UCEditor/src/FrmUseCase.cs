@@ -24,13 +24,13 @@ namespace UCEditor {
         /// Returns one shared panel for the process. The handlers are attached only on the first
         /// call; later arguments are ignored.
         /// </summary>
-        public static FrmUseCase Instance(LinkClickedEventHandler leh, EventHandler ach, EventHandler changing) {
+        public static FrmUseCase Instance(LinkClickedEventHandler leh, EventHandler activityChanged, EventHandler changing) {
             if (instance == null) {
                 instance = new FrmUseCase();
                 if (leh != null)
                     instance.frmBriefUseCase1.LinkClicked += leh;
-                if (ach != null)
-                    instance.activityDiagram1.ActivityChanged += ach;
+                if (activityChanged != null)
+                    instance.activityDiagram1.ActivityChanged += activityChanged;
                 if (changing != null) {
                     // The same changing handler listens to both the description and the diagram.
                     instance.frmBriefUseCase1.Changing += changing;
@@ -577,31 +577,31 @@ namespace UCEditor {
         public override string ToString() {
             if (Spans.Count <= 0)
                 return String.Empty;
-            System.Text.StringBuilder tmp = new System.Text.StringBuilder();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // Only a paragraph outside a table (ColSpan 0) is wrapped in a div; the first span's
             // style picks a plain div or a class, with the leading '.' dropped, e.g. ".h1" gives
             // class "h1".
             if (ColSpan == 0 && Spans[0].Style.Name == "div")
-                tmp.Append("\r\n<div>");
+                sb.Append("\r\n<div>");
             else if(ColSpan == 0 && Spans[0].Style.Name[0] == '.')
-                tmp.Append("\r\n<div class=\"" + Spans[0].Style.Name.Substring(1) + "\">");
+                sb.Append("\r\n<div class=\"" + Spans[0].Style.Name.Substring(1) + "\">");
 
             for (int i = 0; i < Spans.Count; ++i) {
                 HTMLSpan span = Spans[i];
                 if (ColSpan == 0) 
-                    tmp.Append(span.ToString(Spans[0].Style.Name != span.Style.Name));
+                    sb.Append(span.ToString(Spans[0].Style.Name != span.Style.Name));
                 else {
                     // Inside a table cell there is no enclosing div, so the first span is written
                     // without its own style.
                     if (i == 0)
-                        tmp.Append(span.ToString(false));
+                        sb.Append(span.ToString(false));
                     else
-                        tmp.Append(span.ToString(Spans[0].Style.Name != span.Style.Name));
+                        sb.Append(span.ToString(Spans[0].Style.Name != span.Style.Name));
                 }
             }
             if (ColSpan == 0)
-                tmp.Append("\r\n</div>");
-            return tmp.ToString();
+                sb.Append("\r\n</div>");
+            return sb.ToString();
         }
     }
 

@@ -12,20 +12,20 @@ namespace UCEditor
         /// Column widths are normalised to percentages that sum to 100, e.g. {1, 3} gives {25, 75}.
         /// An empty or all-zero array makes the divisor zero, giving Infinity or NaN widths.
         /// </summary>
-        public HTMLTable(float[] cw, float wp, int bc)
+        public HTMLTable(float[] colWidths, float widthPercentage, int borderColour)
         {
-            BorderColour = bc;
-            WidthPercentage = wp;
-            ColumnWidths = new float[cw.Length];
+            BorderColour = borderColour;
+            WidthPercentage = widthPercentage;
+            ColumnWidths = new float[colWidths.Length];
             float total = 0f;
-            for (int i = 0; i < cw.Length; i++)
+            for (int i = 0; i < colWidths.Length; i++)
             {
-                total += cw[i];
+                total += colWidths[i];
             }
             total = 100f / total;
-            for (int i = 0; i < cw.Length; i++)
+            for (int i = 0; i < colWidths.Length; i++)
             {
-                ColumnWidths[i] = cw[i] * total;
+                ColumnWidths[i] = colWidths[i] * total;
             }
             Cells = new List<HTMLParagraph>();
         }
