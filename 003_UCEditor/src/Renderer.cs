@@ -466,19 +466,19 @@ namespace UCEditor
         /// <summary>
         /// New default render style for an IRenderer implementation
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        public RenderStyle(IRenderer r)
-            : this(r, null)
+        /// <param name="renderer">Renderer implementation</param>
+        public RenderStyle(IRenderer renderer)
+            : this(renderer, null)
         {
         }
 
         /// <summary>
         /// New render style with a font, but default colours and alignment
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">A RenderFont</param>
-        public RenderStyle(IRenderer r, RenderFont f)
-            : this(r, f, 0)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">A RenderFont</param>
+        public RenderStyle(IRenderer renderer, RenderFont font)
+            : this(renderer, font, 0)
         {
 
         }
@@ -486,11 +486,11 @@ namespace UCEditor
         /// <summary>
         /// New render style with a font and font colour (RGB) but default background colour and alignment
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">A RenderFont</param>
-        /// <param name="c">Font colour as RGB</param>
-        public RenderStyle(IRenderer r, RenderFont f, int c)
-            : this(r, f, c, 0xffffff)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">A RenderFont</param>
+        /// <param name="color">Font colour as RGB</param>
+        public RenderStyle(IRenderer renderer, RenderFont font, int color)
+            : this(renderer, font, color, 0xffffff)
         {
 
         }
@@ -498,12 +498,12 @@ namespace UCEditor
         /// <summary>
         /// New render style with a font, font colour and background colour, but default alignment
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">A RenderFont</param>
-        /// <param name="c">Font colour as RGB</param>
-        /// <param name="b">Backgroung colour as RGB</param>
-        public RenderStyle(IRenderer r, RenderFont f, int c, int b)
-            : this(r, f, c, b, Renderer.AlignLeft)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">A RenderFont</param>
+        /// <param name="color">Font colour as RGB</param>
+        /// <param name="backColor">Backgroung colour as RGB</param>
+        public RenderStyle(IRenderer renderer, RenderFont font, int color, int backColor)
+            : this(renderer, font, color, backColor, Renderer.AlignLeft)
         {
 
         }
@@ -511,13 +511,13 @@ namespace UCEditor
         /// <summary>
         /// New render style with a font, font colour, background colour and alignment, but no padding
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">Render font</param>
-        /// <param name="c">Font colour as RGB</param>
-        /// <param name="b">Background colour as RGB</param>
-        /// <param name="a">Paragraph alignment</param>
-        public RenderStyle(IRenderer r, RenderFont f, int c, int b, int a)
-            : this(r, f, c, b, a, 0, 0)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">Render font</param>
+        /// <param name="color">Font colour as RGB</param>
+        /// <param name="backColor">Background colour as RGB</param>
+        /// <param name="align">Paragraph alignment</param>
+        public RenderStyle(IRenderer renderer, RenderFont font, int color, int backColor, int align)
+            : this(renderer, font, color, backColor, align, 0, 0)
         {
 
         }
@@ -525,15 +525,15 @@ namespace UCEditor
         /// <summary>
         /// New render style with font, font colour, background colour, alignment and padding
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">Renderer font</param>
-        /// <param name="c">Font colour as RGB</param>
-        /// <param name="b">Background colour as RGB</param>
-        /// <param name="a">Paragraph alignment</param>
-        /// <param name="p">Cell padding</param>
-        /// <param name="s">Cell spacing</param>
-        public RenderStyle(IRenderer r, RenderFont f, int c, int b, int a, int p, int s)
-            : this(r, f, c, b, a, p, s, 0xffffff)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">Renderer font</param>
+        /// <param name="color">Font colour as RGB</param>
+        /// <param name="backColor">Background colour as RGB</param>
+        /// <param name="align">Paragraph alignment</param>
+        /// <param name="padding">Cell padding</param>
+        /// <param name="spacing">Cell spacing</param>
+        public RenderStyle(IRenderer renderer, RenderFont font, int color, int backColor, int align, int padding, int spacing)
+            : this(renderer, font, color, backColor, align, padding, spacing, 0xffffff)
         {
 
         }
@@ -541,44 +541,44 @@ namespace UCEditor
         /// <summary>
         /// New render style with font, font colour, background colour, alignment, padding and border colour - good for tables !
         /// </summary>
-        /// <param name="r">Renderer implementation</param>
-        /// <param name="f">Renderer font</param>
-        /// <param name="c">Font colour as RGB</param>
-        /// <param name="b">Background colour as RGB</param>
-        /// <param name="a">Paragraph alignment</param>
-        /// <param name="p">Cell padding</param>
-        /// <param name="s">Cell spacing</param>
-        /// <param name="bc">Border colour</param>
-        public RenderStyle(IRenderer r, RenderFont f, int c, int b, int a, int p, int s, int bc)
+        /// <param name="renderer">Renderer implementation</param>
+        /// <param name="font">Renderer font</param>
+        /// <param name="color">Font colour as RGB</param>
+        /// <param name="backColor">Background colour as RGB</param>
+        /// <param name="align">Paragraph alignment</param>
+        /// <param name="padding">Cell padding</param>
+        /// <param name="spacing">Cell spacing</param>
+        /// <param name="borderColor">Border colour</param>
+        public RenderStyle(IRenderer renderer, RenderFont font, int color, int backColor, int align, int padding, int spacing, int borderColor)
         {
             // Colours are masked to 24-bit RGB, so any alpha or high bits are dropped.
-            Color = c & 0xFFFFFF;
-            BackColor = b & 0xFFFFFF;
-            BorderColor = bc & 0xFFFFFF;
-            if (f == null)
+            Color = color & 0xFFFFFF;
+            BackColor = backColor & 0xFFFFFF;
+            BorderColor = borderColor & 0xFFFFFF;
+            if (font == null)
             {
                 // With no font given, a 10pt plain Times font suited to the renderer type is
                 // created.
-                Font = RendererFactory.CreateFont(r, "TIMES", 10, false, false, false);
+                Font = RendererFactory.CreateFont(renderer, "TIMES", 10, false, false, false);
             }
             else
             {
-                Font = f;
+                Font = font;
             }
             // The font colour is forced to the style colour, overriding any colour the passed font
             // already had.
             Font.Color = Color;
             // An alignment outside AlignLeft to AlignRight falls back to left.
-            if (a < Renderer.AlignLeft || a > Renderer.AlignRight)
+            if (align < Renderer.AlignLeft || align > Renderer.AlignRight)
             {
                 Align = Renderer.AlignLeft;
             }
             else
             {
-                Align = a;
+                Align = align;
             }
-            Padding = p;
-            Spacing = s;
+            Padding = padding;
+            Spacing = spacing;
         }
 
         /// <summary>
