@@ -89,12 +89,12 @@ namespace DataLayer
         /// <summary>
         /// Locate the nfr by primary key
         /// </summary>
-        /// <param name="num"></param>
+        /// <param name="id"></param>
         /// <returns></returns>
-        public NFRequirement Find(int num)
+        public NFRequirement Find(int id)
         {
             // A failed query comes back from Select as an empty list, so an unknown ID gives null.
-            List<NFRequirement> ln = Select("ID=" + num, null);
+            List<NFRequirement> ln = Select("ID=" + id, null);
             if (ln == null || ln.Count < 1)
                 return null;
             return ln[0];

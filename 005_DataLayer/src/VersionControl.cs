@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace DataLayer {
 
-  public class VersionControl : IVersionControl, IEnumerable<IModelVersion>, System.Collections.IEnumerable {
+  public class VersionControl : IVersionControl {
     private VersionStore versionStore;
     public string VCPath { get { return (versionStore == null ? string.Empty : versionStore.Path); } }
     public VersionControl(string path) {
